@@ -1,0 +1,42 @@
+using System;
+using SOLRANEX.Forms;
+using SOLRANEX.Forms.Android.Controls;
+using SOLRANEX.Forms.Controls;
+using SOLRANEX.Forms.MVVM.Pages;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using AndroidWebKit = Android.Webkit;
+
+namespace SOLRANEX.App.Droid.Renderers
+{
+	class WebViewCustomRenderer : ExWebViewRenderer
+	{
+		public WebViewCustomRenderer(Android.Content.Context context): base(context)
+		{
+
+		}
+
+		/// <summary>
+		/// Runs on every element property change while the native view exists. It enables pinch
+		/// zoom but hides the on-screen zoom buttons, and a "zoom" message turns zoom support on or
+		/// off.
+		/// </summary>
+		protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+		{
+			if (Control != null)
+			{
+				Control.Settings.BuiltInZoomControls = true;
+				Control.Settings.DisplayZoomControls = false;
+				Control.Settings.SetSupportZoom(true);
+				Control.Settings.AllowFileAccess = true;
+
+				MessagingCenter.Subscribe<object, bool>(this, "zoom", (sender1, arg) =>
+				{
+					Control.Settings.SetSupportZoom(arg);
+				});
+			}
+
+			base.OnElementPropertyChanged(sender, e);
+		}
+	}
+}
