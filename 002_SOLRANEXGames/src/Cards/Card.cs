@@ -5,7 +5,7 @@ using Bool = System.Boolean;
 
 namespace SOLRANEX.Games.Cards
 {
-    public class Card : AGameObject, IComparable
+    public class Card : AGameObject, IComparable, IComparable<Card>
     {
         /// <summary>
         /// One Random is shared and created lazily, so cards made in quick succession do not get

@@ -14,15 +14,14 @@ namespace SOLRANEX.Games.Cards
         private int _Current;
 
         /// <summary>
-        /// Card i gets rank i % 13 and suit i / 13. With size 2, i runs to 103 and i / 13 reaches
-        /// 7, past the four defined suits.
+        /// Card i gets rank i % 13 and suit i / 13 % 4, so each pack holds every card once.
         /// </summary>
         public Deck(int size = 1)
         {
             Cards = new List<Card>();
             for (int i = 0; i < size * SIZE; ++i )
             {
-                Add(new Card((Card.Values)(i % 13), (Card.Suits)(i / 13)));
+                Add(new Card((Card.Values)(i % 13), (Card.Suits)(i / 13 % 4)));
             }
             Shuffle();
         }

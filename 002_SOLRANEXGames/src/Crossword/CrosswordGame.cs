@@ -76,12 +76,11 @@ namespace SOLRANEX.Games.Crossword
 
 
         /// <summary>
-        /// Returns true when Bonus is empty, so ToString prints the bonus line only when there are
-        /// no bonus words.
+        /// Returns true when there are bonus words.
         /// </summary>
         public bool hasBonus()
         {
-            return Bonus.Count == 0;
+            return Bonus.Count > 0;
         }
 
         /// <summary>
@@ -151,12 +150,13 @@ namespace SOLRANEX.Games.Crossword
                 }
             }
 
-            // Once Next finds nothing left, every grid that holds this letter is marked REVEALED.
+            // Once Next finds nothing left, every grid of this game is marked REVEALED (the last
+            // letter may be a call letter that no grid holds).
             if (Next() == null)
             {
                 foreach (Grid grid in Grids)
                 {
-                    if (grid.Contains(l))
+                    if (grid.Contains(l) || Call.Contains(l))
                     {
                         grid.Add("REVEALED");
                     }

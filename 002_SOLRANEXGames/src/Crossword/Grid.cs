@@ -106,9 +106,7 @@ namespace SOLRANEX.Games.Crossword
                             Words.Add(word);
                             foreach (Letter l in word.Letters)
                             {
-                                // Parent and the subscription are set only for words closed by a
-                                // blank. Words that reach the grid edge, and all across words,
-                                // skip this step.
+                                // Parent is set only for down words closed by a blank.
                                 l.Parent = word;
                             }
                             word.Subscribe(this);
@@ -124,6 +122,7 @@ namespace SOLRANEX.Games.Crossword
                 if (word.Letters.Count() >= 2)
                 {
                     Words.Add(word);
+                    word.Subscribe(this);
                 }
             }
 
@@ -149,6 +148,7 @@ namespace SOLRANEX.Games.Crossword
                 if (word.Letters.Count() >= 2)
                 {
                     Words.Add(word);
+                    word.Subscribe(this);
                 }
             }
         }

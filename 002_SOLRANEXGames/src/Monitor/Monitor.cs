@@ -174,7 +174,7 @@ namespace SOLRANEX.Games.Monitor
 		 * 
 		 * @return				Boolean - false if any callback returned false.
 		 */
-		public Boolean dispatch(T observable, String function, Object[] parameters){
+		public Boolean dispatch(T observable, String function, params Object[] parameters){
 			Boolean status = true;
 			if (!supress && observers != null){
 				/**
@@ -229,12 +229,17 @@ namespace SOLRANEX.Games.Monitor
 			return dispatch(function, new Object[]{});
 		}
 
+		/** A message with one string argument, e.g. ("onPlaySoundEffect", "crossword/hint"), is a generic dispatch. */
+		public Boolean dispatch(String function, String parameter){
+			return dispatch(function, new Object[]{ parameter });
+		}
+
 		/**
 		 * Dispatch events in the generic level.
 		 * Only observers subscribed generically receive the event.
 		 * @return				Boolean - false if any callback returned false.
 		 */
-		public Boolean dispatch(String function, Object[] parameters){
+		public Boolean dispatch(String function, params Object[] parameters){
 			Boolean status =true;
 			Dictionary<T,List<T>> temp;
 			// This overload ignores supress.
@@ -349,13 +354,9 @@ namespace SOLRANEX.Games.Monitor
 			public void Dispose()
 			{
 				lock (observers){
-					// A null observable removes one generic marker; otherwise the whole observer
-					// entry is removed, not just this observable.
-					if ((observable == null) && (observer != null)){
+					// Removes this subscription only: one generic marker when observable is null.
+					if (observer != null && observers.ContainsKey(observer)){
 						observers[observer].Remove(observable);
-					}else{
-						if (observer != null)
-							observers.Remove(observer);
 					}
 				}
 			}

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace SOLRANEX.Games.Cards.Poker
 {
-    public class PokerHand : Hand
+    public class PokerHand : Hand, IComparable<PokerHand>
     {
         public enum HandType
         {
@@ -34,7 +34,6 @@ namespace SOLRANEX.Games.Cards.Poker
         public PokerHand(List<Card> cards) :
             base(cards)
         {
-            Type = HandType.HighCard;
         }
 
         /// <summary>

@@ -59,13 +59,12 @@ namespace SOLRANEX.Games.Cards.Poker.Holdem
         public void River()
         {
             Community.Add(Deck.Deal());
-            // River ends the game without calling Evaluate, so hand evaluations stay at the turn.
+            Evaluate();
             end();
         }
 
         /// <summary>
-        /// Sorts using HoldemHand comparison. With PokerHand.CompareTo reversed, Last() is the
-        /// worst type if that overload is used.
+        /// Sorts by hand type; PokerHand.CompareTo is reversed, so the best hand is first.
         /// </summary>
         public HoldemHand Winner()
         {
@@ -73,7 +72,7 @@ namespace SOLRANEX.Games.Cards.Poker.Holdem
             {
                 List<HoldemHand> hands = new List<HoldemHand>(Players);
                 hands.Sort();
-                return hands.Last();
+                return hands.First();
             }
             return null;
         }
@@ -84,6 +83,16 @@ namespace SOLRANEX.Games.Cards.Poker.Holdem
             {
                 hand.Evaluate();
             }
+        }
+
+        public override AGameObject Hint()
+        {
+            throw new NotSupportedException();
+        }
+
+        public override void Auto()
+        {
+            throw new NotSupportedException();
         }
     }
 }

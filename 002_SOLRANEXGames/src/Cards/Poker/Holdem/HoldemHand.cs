@@ -42,6 +42,10 @@ namespace SOLRANEX.Games.Cards.Poker.Holdem
 
             Hands = new List<PokerHand>(hands);
             base.Evaluate();
+            if (Hands.Count > 0)
+            {
+                Type = Hands[0].Type;
+            }
         }
 
         public override string ToString()
