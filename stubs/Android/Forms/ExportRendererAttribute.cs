@@ -1,0 +1,11 @@
+// Stand-in of Xamarin.Forms' Android [assembly: ExportRenderer]: names the renderer of an element type.
+using System;
+
+namespace Xamarin.Forms
+{
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class ExportRendererAttribute : HandlerAttribute
+    {
+        public ExportRendererAttribute(Type handler, Type target) : base(handler, target) { }
+    }
+}
