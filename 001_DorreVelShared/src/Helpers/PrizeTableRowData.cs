@@ -1,8 +1,5 @@
 using CocosSharp;
-using DorreVel.Shared.Renderers.Games.Crossword.Emitters;
 using DorreVel.Shared.Renderers.Games.Crossword.Sprites;
-using DorreVel.Shared.Renderers.Games.Crossword.Emitters.Actions;
-using PointParticleSystem = DorreVel.Shared.Renderers.Games.Crossword.Sprites.PointParticleSystem;
 using DorreVel.Shared.Renderers.Layouts;
 using CocosSharp.Extension;
 using DorreVel.Shared.Renderers.Sprites;

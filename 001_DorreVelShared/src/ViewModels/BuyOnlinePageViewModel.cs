@@ -123,7 +123,7 @@ namespace DorreVel.Shared.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    App.Log("BuyOnlinePageViewModel.cs - ExecuteAdClick", "", ex, true, Services.Mobile.MobilePriority.Error);
+                    App.Log("BuyOnlinePageViewModel.cs - ExecuteAdClick", "", ex, true, Shared.Services.Mobile.MobilePriority.Error);
                     SOLRANEXApplication.LogException(ex, "HomeViewModel.cs - ExecuteAdClick");
                 }
             }
@@ -152,7 +152,7 @@ namespace DorreVel.Shared.ViewModels
             }
             catch (Exception ex)
             {
-                App.Log("BuyOnlinePageViewModel.cs - ExecuteLetsPlay", "", ex, true, Services.Mobile.MobilePriority.Error);
+                App.Log("BuyOnlinePageViewModel.cs - ExecuteLetsPlay", "", ex, true, Shared.Services.Mobile.MobilePriority.Error);
                 SOLRANEXApplication.LogException(ex, "BuyOnlinePageViewModel.cs - ExecuteLetsPlayCommand");
             }
 
@@ -178,7 +178,7 @@ namespace DorreVel.Shared.ViewModels
             }
             else
             {
-                App.Log("BuyOnlinePageViewModel.cs - ExecuteLoadAd", "Null ad", true, Services.Mobile.MobilePriority.Info);
+                App.Log("BuyOnlinePageViewModel.cs - ExecuteLoadAd", "Null ad", true, Shared.Services.Mobile.MobilePriority.Info);
             }
 
             this.IsAdLoading = false;

@@ -44,7 +44,7 @@ namespace DorreVel.Shared.ViewModels
             // Shows the blank init scene while the next game is requested, so the finished board
             // is not left on screen.
             InteractiveGameViewModel.MainGameView.Director.ReplaceScene(InitScene());
-            if (_Mode == GameModes.Fun)
+            if (_Mode == MODE.FUN)
             {
                 if (App.Instance.GamePage.RequestFunGameCommand != null && App.Instance.GamePage.RequestFunGameCommand.CanExecute("Fun"))
                 {
@@ -110,7 +110,7 @@ namespace DorreVel.Shared.ViewModels
                 IApplicationService applicationService = Resolver.Resolve<IApplicationService>();
 
                 CCScene gameScene = null;
-                if (_Mode == GameModes.Fun)
+                if (_Mode == MODE.FUN)
                 {
                     gameScene = new GameScene(InteractiveGameViewModel.MainGameView, crossword.PricePoint);
                     (gameScene as AGameScene).IsPrizeGame = false;

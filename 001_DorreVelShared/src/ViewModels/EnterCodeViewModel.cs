@@ -251,7 +251,7 @@ namespace DorreVel.Shared.ViewModels
             };
             SOLRANEXApplication.TrackEvent(gaMsg, gaParams);
 
-            App.Log("EnterCodeViewModel - Play", "Play prize game.", true, Services.Mobile.MobilePriority.Info);
+            App.Log("EnterCodeViewModel - Play", "Play prize game.", true, Shared.Services.Mobile.MobilePriority.Info);
 
             // The game page is asked to start the oldest unplayed prize game, held in _GameId,
             // before this page unwinds to root. With no command, or when it refuses, the player
@@ -379,7 +379,7 @@ namespace DorreVel.Shared.ViewModels
             var button = "Close";
             var gamenum = 0;
 
-            App.Log("EnterCodeViewModel - Submit", "Submit entry. Game: " + GameNumber + " EntryCode: " + EntryCode, true, Services.Mobile.MobilePriority.Info);
+            App.Log("EnterCodeViewModel - Submit", "Submit entry. Game: " + GameNumber + " EntryCode: " + EntryCode, true, Shared.Services.Mobile.MobilePriority.Info);
 
             // GameNumber goes through int.TryParse, so leading zeros and surrounding whitespace
             // are normalised, for example " 007" is sent as "7".
@@ -411,7 +411,7 @@ namespace DorreVel.Shared.ViewModels
                         };
                         SOLRANEXApplication.TrackEvent(gaMsg2, gaParams2);
                         
-                        App.Log("Submit-Entry", "Success! Code: " + EntryCode, true, Services.Mobile.MobilePriority.Info);
+                        App.Log("Submit-Entry", "Success! Code: " + EntryCode, true, Shared.Services.Mobile.MobilePriority.Info);
                         GameNumber = string.Empty;
                         EntryCode = string.Empty;
 

@@ -243,7 +243,7 @@ namespace DorreVel.Shared.ViewModels
             }
             catch (Exception exc)
             {
-                App.Log("IsValidEmail", $"{email} is invalid", exc, true, Services.Mobile.MobilePriority.Error);
+                App.Log("IsValidEmail", $"{email} is invalid", exc, true, Shared.Services.Mobile.MobilePriority.Error);
                 return false;
             }
         }

@@ -270,7 +270,7 @@ namespace DorreVel.Shared.ViewModels
             ApiResult<InteractiveGame> apiResult = null;
             if (int.TryParse(obj.ToString(), out Id))
             {
-                apiResult = await Resolver.Resolve<ICashwordService>()?.GetGame("cashword", Id);
+                apiResult = await Resolver.Resolve<ICashwordService>()?.GetGame(Id);
             }
 
             this.LoadingCount--;

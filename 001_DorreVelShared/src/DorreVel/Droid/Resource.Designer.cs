@@ -9,6 +9,30 @@ namespace DorreVel.Droid
 		{
 			global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 		}
+		
+		private Resource() {
+		}
+		
+		public partial class Layout {
+			
+			// The layouts in Resources/layout.
+			public const int Tabbar = 2131427328;
+			
+			public const int Toolbar = 2131427329;
+			
+			private Layout() {
+			}
+		}
+		
+		public partial class Style {
+			
+			static Style() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Style() {
+			}
+		}
 	}
 }
 

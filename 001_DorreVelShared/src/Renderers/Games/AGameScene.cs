@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using CocosSharp;
 using DorreVel.Shared.Audio;
-using DorreVel.Shared.Data;
-using DorreVel.Shared.Games.Events;
 using SOLRANEX.Core.Exception;
 using DorreVel.Shared.Helpers;
 using SOLRANEX.Games;
@@ -16,8 +14,6 @@ using Xamarin.Forms;
 using SOLRANEX.Forms;
 using SOLRANEX.Forms.Controls;
 using SOLRANEX.Games.Crossword;
-using DorreVel.Shared.Games.Controls;
-using DorreVel.Shared.Play;
 
 namespace DorreVel.Shared.Renderers.Games {
 
@@ -149,7 +145,7 @@ namespace DorreVel.Shared.Renderers.Games {
 			BackgroundImage.ZOrder = 0;
 			// The background is sized to the full screen rather than the design resolution, and is
 			// centred on MIDDLE.
-			BackgroundImage.ContentSize = new CCSize(ScreenConfig.FullWidth, ScreenConfig.FullHeight);
+			BackgroundImage.ContentSize = new CCSize((float)ScreenConfig.FullWidth, (float)ScreenConfig.FullHeight);
 			BackgroundImage.Position = Points[Point.MIDDLE];
 			// The background is disabled so it is not interactive.
 			BackgroundImage.SetEnabled(false);

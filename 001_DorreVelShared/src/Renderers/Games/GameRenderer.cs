@@ -3,8 +3,10 @@ using SOLRANEX.Games.Monitor;
 namespace DorreVel.Shared.Renderers.Games
 {
 	/// <summary>
-	/// Empty subclass; it takes everything from ARenderer.
+	/// Empty subclass: Draw does nothing and the rest comes from ARenderer.
 	/// </summary>
 	public class GameRenderer : ARenderer {
+		public override void Draw() {
+		}
 	}
 }

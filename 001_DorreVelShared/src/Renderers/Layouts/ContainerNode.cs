@@ -2,7 +2,6 @@ using CocosSharp;
 using System;
 using SOLRANEX.Games.Monitor;
 using DorreVel.Shared.Renderers.Sprites;
-using DorreVel.Shared.Renderers.Layouts.TableClasses;
 using DorreVel.Shared.Renderers.Themes;
 
 namespace DorreVel.Shared.Renderers.Layouts

@@ -27,7 +27,7 @@ namespace DorreVel.Shared.Renderers.Layouts
             this.Resize();
         }
 
-        public new void Padding(float[] padding)
+        public new void Padding(params float[] padding)
         {
             foreach (GridCell cell in this.Cells)
             {

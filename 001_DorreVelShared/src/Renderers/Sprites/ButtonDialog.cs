@@ -4,8 +4,6 @@ using CocosSharp;
 using Microsoft.Xna.Framework;
 using SOLRANEX.Games.Monitor;
 using DorreVel.Shared.Renderers.Layouts;
-using DorreVel.Shared.Renderers.Translation;
-using DorreVel.Shared.Renderers.Layouts.TableClasses;
 using DorreVel.Shared.Renderers.Themes;
 
 namespace DorreVel.Shared.Renderers.Sprites

@@ -10,6 +10,8 @@ namespace DorreVel.Shared.Renderers.Sprites
     /// </summary>
     public class ButtonSprite : ASprite
     {
+        public interface ITouchListener { }
+
         public event TouchEventHandler TouchBeganEvent;            //événement de bouton enfoncé
         public event TouchMovedEventHandler TouchMovedEvent;       //événement de curseur déplacé
         public event TouchEventHandler TouchEndedEvent;            //événement de bouton relâché

@@ -34,5 +34,21 @@ namespace DorreVel.Shared.Renderers.Games.Animations {
 		public static void factory() {
 
 		}
+
+		public System.IDisposable Subscribe(object observer) {
+			return Monitor<object>.getInstance().Subscribe(observer, this);
+		}
+
+		public void UnSubscribe(object observer) {
+			Monitor<object>.getInstance().UnSubscribe(observer, this);
+		}
+
+		public void Dispatch(string function, object[] parameters) {
+			Monitor<object>.getInstance().dispatch(this, function, parameters);
+		}
+
+		public void Dispatch(string function) {
+			Dispatch(function, new object[] { });
+		}
 	}
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace DorreVel.Shared.Renderers.Games.Animations
 {
-	public class AnimationUtil
+	public static class AnimationUtil
 	{
 		/// <summary>
 		/// Recursive pause of actions and listeners over the whole subtree.
@@ -60,7 +60,7 @@ namespace DorreVel.Shared.Renderers.Games.Animations
 			node.ResumeListeners();
 		}
 
-		public static void fixSpriteTransparencyIssue(CCSprite sprite)
+		public static void fixSpriteTransparencyIssue(this CCSprite sprite)
 		{
 			// Non-premultiplied blending for sprites whose texture alpha is not premultiplied.
 			sprite.BlendFunc = CCBlendFunc.NonPremultiplied;

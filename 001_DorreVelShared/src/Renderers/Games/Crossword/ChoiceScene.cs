@@ -4,8 +4,6 @@ using DorreVel.Shared.Renderers.Games.Bonus;
 using DorreVel.Shared.Renderers.Games.Crossword.Sprites;
 using DorreVel.Shared.Renderers.Games.Crossword.Themes.Choice;
 using DorreVel.Shared.Renderers.Games.Crossword.Themes.Choice.Sprites;
-using DorreVel.Shared.Renderers.Games.Crossword.Themes.Sunken;
-using DorreVel.Shared.Renderers.Games.Crossword.Themes.Sunken.Sprites;
 using DorreVel.Shared.Renderers.Sprites;
 using DorreVel.Shared.Renderers.Themes;
 

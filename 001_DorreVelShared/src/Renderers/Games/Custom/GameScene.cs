@@ -1,7 +1,6 @@
 using DorreVel.Shared.Renderers.Themes;
 using DorreVel.Shared.Renderers.Games.Custom.Themes.Default;
 using DorreVel.Shared.Renderers.Sprites;
-using DorreVel.Shared.Renderers.Text;
 using CocosSharp;
 using SOLRANEX.Games;
 using DorreVel.Shared.Renderers.Games.Crossword;

@@ -33,6 +33,8 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Animations
 
     public class BoxExplosionAnimation : AAnimation
     {
+        public interface ICompletionListener { }
+
         public ASprite _BoxTarget;
 
         public BoxExplosionAnimation(ASprite target)
@@ -60,6 +62,8 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Animations
 
     public class MissileFire : AAnimation
     {
+        public interface ICompletionListener { }
+
         /// <summary>
         /// Flies the sprite along a curve to the destination, with control points set by multiples
         /// of the sprite's scaled size.
@@ -95,6 +99,8 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Animations
 
     public class SubmarineEscapesAnimation : AAnimation
     {
+        public interface ICompletionListener { }
+
         public ASprite _Sub;
 
         public SubmarineEscapesAnimation(ASprite target, CCPoint DestinationPoint, bool disappear)

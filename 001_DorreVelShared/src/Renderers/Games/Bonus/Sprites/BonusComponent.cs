@@ -49,7 +49,7 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Sprites{
             _BonusBox = (BonusBox)game;
             _MenuButton = new LabelButton(new CCLabel(" MENU ", "Arial", 20, CCLabelFormat.SystemFont), ThemeManager.Map("PurpleButton"));
             _MenuButton.Name = "Menu";
-            _MenuButton.SetWidth(ScreenConfig.Width / 3f);
+            _MenuButton.SetWidth((float)ScreenConfig.Width / 3f);
         }
 
         /// <summary>
@@ -167,7 +167,7 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Sprites{
             
             // Defaults to true, so the dialog shows on first play. When it shows, the submarine
             // does not move and taps are ignored until Continue is pressed.
-            if(IOC.Resolver.Resolve<ICachingService>().Get<bool>("ShowInstructions", true)){
+            if(Resolver.Resolve<ICachingService>().Get<bool>("ShowInstructions", true)){
                 initBonusRoundDialog();
                 return;
             }
@@ -205,7 +205,7 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Sprites{
                 // Tag 1 means the checkbox is ticked; only then is the dialog suppressed for later
                 // rounds.
                 if(doNotShowAgain.Tag == 1){
-                    IOC.Resolver.Resolve<ICachingService>().Set("ShowInstructions", false);
+                    Resolver.Resolve<ICachingService>().Set("ShowInstructions", false);
                 }
                 dialog.Visible = false;
                 dialog.Parent.RemoveFromParent(true);
@@ -306,7 +306,7 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Sprites{
             _WinningsComponent = getWinningComponent();
 
             _TitleBox = new ASprite("bonus/titleboard", false);
-            _TitleBox.Scale = ScreenConfig.Width * 0.95f / _TitleBox.ContentSize.Width;
+            _TitleBox.Scale = (float)ScreenConfig.Width * 0.95f / _TitleBox.ContentSize.Width;
             _TitleBox.SetEnabled(false);
             _Submarine = new Submarine();
             _Submarine.Subscribe(this);

@@ -12,6 +12,8 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Sprites
 	/// </summary>
 	public class Submarine : ASprite
 	{
+		public interface ITapListener { }
+
 		/// <summary>
 		/// Touches are ignored until Go is set, so the round only starts when another component
 		/// sets it.

@@ -4,7 +4,6 @@ using CocosSharp;
 using SOLRANEX.Games;
 using SOLRANEX.Games.Crossword;
 using SOLRANEX.Games.Monitor;
-using DorreVel.Shared.ExtensionMethods;
 using DorreVel.Shared.Renderers.Animations;
 using DorreVel.Shared.Renderers.Layouts;
 using DorreVel.Shared.Renderers.Sprites;
@@ -28,7 +27,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Sprites
       Background = new ASprite(ThemeManager.Map("crossword/call/background"), false);
 
       // Scales the background to 95% of the screen width.
-      Background.Scale = (ScreenConfig.Width*0.95f) / Background.ContentSize.Width;
+      Background.Scale = ((float)ScreenConfig.Width*0.95f) / Background.ContentSize.Width;
 
       Letters = new List<CallLetterSprite>();
 
@@ -54,7 +53,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Sprites
       }
       else
       {
-        Scale = ScreenConfig.Width / Background.ContentSize.Width;
+        Scale = (float)ScreenConfig.Width / Background.ContentSize.Width;
       }
 
       foreach (LetterSprite sprite in Letters)

@@ -68,7 +68,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Sprites
 
       layout.AutoPosition = true;
       // Scales the grid to 99% of the screen width.
-      layout.Scale = (ScreenConfig.Width*0.99f) / layout.ContentSize.Width;
+      layout.Scale = ((float)ScreenConfig.Width*0.99f) / layout.ContentSize.Width;
       layout.AutoPos();
 
       Layout = layout;

@@ -6,6 +6,8 @@ using SOLRANEX.App.Shared.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(EntryWithBorder), typeof(SOLRANEX.App.Droid.Renderers.EntryWithBorderRenderer))]
+
 
 namespace SOLRANEX.App.Droid.Renderers
 {

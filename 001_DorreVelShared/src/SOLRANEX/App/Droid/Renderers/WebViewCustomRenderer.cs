@@ -7,6 +7,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AndroidWebKit = Android.Webkit;
 
+[assembly: ExportRenderer(typeof(SOLRANEX.App.Shared.Views.WebViewCustom), typeof(SOLRANEX.App.Droid.Renderers.WebViewCustomRenderer))]
+
 namespace SOLRANEX.App.Droid.Renderers
 {
 	class WebViewCustomRenderer : ExWebViewRenderer

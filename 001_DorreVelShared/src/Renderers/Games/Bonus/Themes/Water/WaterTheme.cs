@@ -390,7 +390,7 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Themes.Water
             // itself.
             Games.Crossword.Themes.Water.Sprites.InGameMenuDialog dialog = null;
             dialog = new Games.Crossword.Themes.Water.Sprites.InGameMenuDialog(
-                onHowToPlay: () =>
+                callback1: () =>
                 {
                     dialog.PauseListeners(true);
                     dialog.BONUS = true;
@@ -398,15 +398,15 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Themes.Water
                     // the back button closes whichever screen is showing.
                     dialog.switchToHowToPlay(Scene, ref OpenDialog);
                 },
-                onHowToPlayLabelKey: "crossword/menu/how_to_play",
+                button1Image: "crossword/menu/how_to_play",
 
-                onQuitGame: () =>
+                callback2: () =>
                 {
                     dialog.PauseListeners(true);
                     dialog.SwitchToQuitDialog(Scene, ref OpenDialog);
                 },
-                onQuiteGameLabelKey: "crossword/menu/quit",
-                onResume: () =>
+                button2Image: "crossword/menu/quit",
+                Closecallback: () =>
                 {
                     // Resume undoes what openMenu set up: it removes the overlay, clears
                     // OpenDialog, resumes actions and releases the menu button.
@@ -415,7 +415,7 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Themes.Water
                     AnimationUtil.resumeAllActions(Scene.GameLayer);
                     sprite.runReleasedAction();
                 },
-                onResumeLabelKey: "crossword/menu/close");
+                button3Image: "crossword/menu/close");
 
             AnimationUtil.pauseAllActions(Scene.GameLayer);
 
@@ -540,7 +540,7 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Themes.Water
             var decoOceanFloor = new ASprite("Background_Bottom.png", true);
             decoOceanFloor.Color = new CCColor3B(220, 220, 220);
 
-            decoOceanFloor.SetWidth(ScreenConfig.Width);
+            decoOceanFloor.SetWidth((float)ScreenConfig.Width);
             // The floor is stretched to the full screen width after the design-width sizing, so it
             // also covers the extra width on wide screens.
             decoOceanFloor.ScaleX = ((float)ScreenConfig.FullWidth) / decoOceanFloor.ContentSize.Width;

@@ -70,11 +70,11 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Choice
 		/// </summary>
 		private void _AddBackgroundEffects() {
 
-			var waterBlocker = new ASprite ("Background_Bottom.png", contained : true);
+			var waterBlocker = new ASprite ("Background_Bottom.png", texture : true);
 			waterBlocker.Color = new CCColor3B (220, 220, 220);
-			waterBlocker.SetWidth (ScreenConfig.Width);
+			waterBlocker.SetWidth ((float)ScreenConfig.Width);
 			// The scale is worked out from the texture width, so it must be set after SetWidth.
-			waterBlocker.ScaleX = ScreenConfig.FullWidth / waterBlocker.ContentSize.Width; 
+			waterBlocker.ScaleX = (float)ScreenConfig.FullWidth / waterBlocker.ContentSize.Width; 
 			waterBlocker.AnchorPoint = CCPoint.AnchorLowerLeft;
 			waterBlocker.Position = new CCPoint (0, 0);
 

@@ -3,9 +3,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water
     using System;
     using System.Collections.Generic;
     using Animations;
-    using Common.Monitor;
     using Crossword.Sprites;
-    using Forms;
     using Games;
     using Games.Animations;
     using Games.Bonus;
@@ -22,6 +20,10 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water
     using Sprites;
     using Themes;
     using BonusGameScene = Games.Bonus.GameScene;
+    using CallLetterReveal = Animations.CallLetterReveal;
+    using GridLetterReveal = Animations.GridLetterReveal;
+    using Hint = Animations.Hint;
+    using NegativeFeedback = Animations.NegativeFeedback;
 
     /// <summary>
     /// Theme for the crossword scene. Public handler methods here (onAfterSceneEnter,
@@ -1563,7 +1565,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water
         {
             // extraWidth is the margin on each side when the full screen is wider than the design
             // width. For example, with full width 1280 and width 1080 it is 100.
-            float extraWidth = (ScreenConfig.FullWidth - ScreenConfig.Width)/2f;
+            float extraWidth = ((float)ScreenConfig.FullWidth - (float)ScreenConfig.Width)/2f;
             var seaweedLayer = new CocosSharp.CCNodeGrid();
             var seaweed = new ASprite("crossword/water/decoration/seaweed", false);
             seaweed.SetEnabled(false);
@@ -1583,7 +1585,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water
             var rock = new ASprite("crossword/water/decoration/rock", false);
             rock.SetEnabled(false);
             rock.SetWidth(150);
-            rock.PositionX = ScreenConfig.FullWidth - rock.ContentSize.Width*rock.ScaleX*(1 - rock.AnchorPoint.X);
+            rock.PositionX = (float)ScreenConfig.FullWidth - rock.ContentSize.Width*rock.ScaleX*(1 - rock.AnchorPoint.X);
             rock.PositionY = Scene.Points[AGameScene.Point.BOTTOM_LEFT].Y
                              + rock.AnchorPoint.Y*rock.ContentSize.Height*rock.ScaleY + 50;
             Scene.BackgroundImage.AddChild(rock, 3);
@@ -1593,7 +1595,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water
             seagrass.SetEnabled(false);
             seagrassLayer.AddChild(seagrass);
             seagrass.SetWidth(200);
-            seagrassLayer.PositionX = ScreenConfig.Width + extraWidth + seagrass.AnchorPoint.X*seagrass.ContentSize.Width
+            seagrassLayer.PositionX = (float)ScreenConfig.Width + extraWidth + seagrass.AnchorPoint.X*seagrass.ContentSize.Width
                                       *seagrass.ScaleX
                                       - seagrass.ContentSize.Width*seagrass.ScaleX + 25;
             seagrassLayer.PositionY = Scene.Points[AGameScene.Point.BOTTOM_RIGHT].Y
@@ -1606,7 +1608,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water
             var crystal = new ASprite("crossword/water/decoration/crystal", false);
             crystal.SetEnabled(false);
             crystal.SetWidth(125);
-            crystal.PositionX = ScreenConfig.Width + extraWidth - crystal.ContentSize.Width*rock.ScaleX*
+            crystal.PositionX = (float)ScreenConfig.Width + extraWidth - crystal.ContentSize.Width*rock.ScaleX*
                                 (1 - crystal.AnchorPoint.X) - 25;
             crystal.PositionY = Scene.Points[AGameScene.Point.BOTTOM_LEFT].Y
                                 + crystal.AnchorPoint.Y*crystal.ContentSize.Height*crystal.ScaleY + 50;
@@ -1636,10 +1638,10 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water
 
             var bottomLayer = new ASprite("Background_Bottom.png", true);
             bottomLayer.Color = new CocosSharp.CCColor3B(220, 220, 220);
-            bottomLayer.SetWidth(ScreenConfig.Width);
+            bottomLayer.SetWidth((float)ScreenConfig.Width);
             // ScaleX stretches the bottom strip to the full screen width, which overrides the
             // scale set by SetWidth.
-            bottomLayer.ScaleX = ScreenConfig.FullWidth/bottomLayer.ContentSize.Width;
+            bottomLayer.ScaleX = (float)ScreenConfig.FullWidth/bottomLayer.ContentSize.Width;
             bottomLayer.AnchorPoint = CocosSharp.CCPoint.AnchorLowerLeft;
             bottomLayer.Position = new CocosSharp.CCPoint(0, 0);
             Scene.BackgroundImage.AddChild(bottomLayer, 2);

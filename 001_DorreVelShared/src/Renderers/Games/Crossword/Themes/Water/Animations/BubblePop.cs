@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CocosSharp;
-using DorreVel.Shared.Renderers.Messages;
 using DorreVel.Shared.Renderers.Sprites;
 using DorreVel.Shared.Renderers.Games.Crossword.Sprites;
 using DorreVel.Shared.Renderers.Animations;

@@ -17,11 +17,11 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water.Sprites
         /// Each of the three bar buttons gets a third of 95% of the screen width, so the row of
         /// Hint, Reveal and Menu plus two small spacers fits on screen.
         /// </summary>
-        protected float _StandardWidth = ScreenConfig.Width * 0.95f / 3;
+        protected float _StandardWidth = (float)ScreenConfig.Width * 0.95f / 3;
         /// <summary>
         /// Nearly full screen width, used for the single wide button layout.
         /// </summary>
-        protected float _LargeWidth = ScreenConfig.Width * 0.95f ;
+        protected float _LargeWidth = (float)ScreenConfig.Width * 0.95f ;
 
         /// <summary>
         /// Kept as a field so ShowContinueButton can widen this spacer after the layout is rebuilt.

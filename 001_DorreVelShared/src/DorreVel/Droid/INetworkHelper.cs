@@ -1,0 +1,9 @@
+namespace DorreVel.Droid
+{
+    interface INetworkHelper
+    {
+        string ConnectionType { get; }
+
+        void CheckNetworkConnection();
+    }
+}
