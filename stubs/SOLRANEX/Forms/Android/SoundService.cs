@@ -1,0 +1,41 @@
+// Replaces the maker's framework (SOLRANEX.Forms.Android): the device's audio player. A plain
+// stand-in: it plays nothing and keeps the file, loop, volume and playing state it is given.
+using System.Threading.Tasks;
+
+namespace SOLRANEX.Forms.Android.Services.Sound
+{
+	public class SoundService
+	{
+		/// <summary>
+		/// Null until a file is played.
+		/// </summary>
+		public string CurrentFile { get; private set; }
+
+		public bool IsLooping { get; private set; }
+
+		public bool IsPlaying { get; private set; }
+
+		public float Volume { get; set; } = 1f;
+
+		public Task PlayAsync(string file, bool loop)
+		{
+			CurrentFile = file;
+			IsLooping = loop;
+			IsPlaying = true;
+			return Task.CompletedTask;
+		}
+
+		/// <summary>
+		/// Resumes the current file, if there is one.
+		/// </summary>
+		public void Play()
+		{
+			IsPlaying = CurrentFile != null;
+		}
+
+		public void Pause()
+		{
+			IsPlaying = false;
+		}
+	}
+}
