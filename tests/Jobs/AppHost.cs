@@ -7,7 +7,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using DorreVel.Droid;
+using System.Threading.Tasks;
 using DorreVel.Shared;
+using SOLRANEX.Core.IOC;
+using SOLRANEX.Core.Services.User;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Forms = Xamarin.Forms.Platform.Android.Forms;
@@ -71,5 +74,12 @@ namespace DorreVel.Tests.Jobs
         public static bool Until(Func<bool> done, int seconds = 10) => Forms.RunUntil(done, TimeSpan.FromSeconds(seconds));
 
         public static string LastAlert => Forms.Alerts.LastOrDefault();
+
+        // Signs a user of the server's data in or out through the user service, as a finished login or logout leaves it.
+        public static void SignIn(string user = "player1", string password = "Cashword1!") => Wait(Resolver.Resolve<IUserService>().Authenticate(user, password, true));
+
+        public static void SignOut() => Wait(Resolver.Resolve<IUserService>().UnAuthenticate(true));
+
+        public static void Wait(Task task) => Xunit.Assert.True(Until(() => task.IsCompleted) && !task.IsFaulted, task.Exception?.ToString());
     }
 }
