@@ -455,7 +455,7 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Sprites{
             _Multiplier.Visible = false;
             _TargetIndicator.Visible = false;
             _Multiplier.StopAllActions();
-            ASprite t = new ASprite(ThemeManager.Map("box/explosion/frame0"), false);
+            ASprite t = new ASprite(ThemeManager.Map("bonus/explosion/frame0"), false);
             t.Scale = 0.5f;
             t.PositionX = _MultiplierBox.PositionX;
             t.PositionY = _MultiplierBox.PositionY - 94;

@@ -71,7 +71,8 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Sprites
 
         public void ResetMeter()
         {
-            // Adds fresh sprites without removing the previous ones, which stay as children.
+            // The previous bars go, so the fresh empty meter is the only one shown.
+            RemoveAllChildren();
             InitPositions();
             InitSprites();
         }
