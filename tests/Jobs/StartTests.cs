@@ -13,6 +13,8 @@ namespace DorreVel.Tests.Jobs
         public void MainActivityOpensTheHomePageOverTheGamePage()
         {
             Launch();
+            SignOut();
+            Launch();
             Assert.True(Until(() => Top is MainPage));
             Assert.IsType<CrosswordGamePage>(Stack[0]);
             var vm = (MainPageViewModel)Top.BindingContext;

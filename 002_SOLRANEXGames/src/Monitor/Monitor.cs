@@ -196,7 +196,7 @@ namespace SOLRANEX.Games.Monitor
 				{
 					T observer = keyValue.Key;
 					List<T> observs;
-					lock (keyValue.Value){
+					lock (observers){
 						observs = new List<T>(keyValue.Value);
 					}
 					
