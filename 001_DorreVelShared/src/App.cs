@@ -130,6 +130,9 @@ namespace DorreVel.Shared
 					 KeepAliveTimer = null;
 				 }
 			 }else if (KeepAliveTimer != null){
+				 // Cleared at once: every App made in this process hears the shared event, and
+				 // one lapse must time out once.
+				 ClearKeepAliveTimer();
 				 Device.BeginInvokeOnMainThread(async () =>
 				 {
 					 Instance.ShowSessionTimeOut();
@@ -164,8 +167,7 @@ namespace DorreVel.Shared
 			// Cleared first so a later session response does not pop this logged-out popup as if
 			// it were the warning.
 			warningPopup = null;
-			KeepAliveTimer.Dispose();
-			KeepAliveTimer = null;
+			ClearKeepAliveTimer();
 			ReturnToHomePage();
 			var popup = new Pages.NotificationPage("Logged Out", "Your session timed out. You will need to log in again.");
 			await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(popup);

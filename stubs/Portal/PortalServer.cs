@@ -169,7 +169,7 @@ namespace Portal
                     }
                     else
                     {
-                        session.Expires = call.Now.AddSeconds(_Life);
+                        session.Expires = Expiry(call.Now);
                         call.Session = session;
                     }
                 }
@@ -196,7 +196,7 @@ namespace Portal
                 return;
             }
             if (c.Session != null) _Sessions.Remove(c.Session.Token);
-            c.Session = new Session { Token = Guid.NewGuid().ToString("N"), User = user, Expires = c.Now.AddSeconds(_Life) };
+            c.Session = new Session { Token = Guid.NewGuid().ToString("N"), User = user, Expires = Expiry(c.Now) };
             _Sessions[c.Session.Token] = c.Session;
             c.Http.Response.Cookies.Append(Cookie, c.Session.Token, new CookieOptions { HttpOnly = true, Path = "/" });
             c.Ok(user.Json);
@@ -318,6 +318,9 @@ namespace Portal
             prize["entry_id"] = e.Id;
             return new { game = new { id = e.Id, end = e.End.HasValue ? Iso(e.End.Value) : null }, entered = Iso(e.Entered), prize_info = new[] { prize } };
         }
+
+        // Whole seconds, so a session lapses exactly at the expires_at it was told (Iso drops the fraction).
+        DateTime Expiry(DateTime now) => new DateTime(now.AddSeconds(_Life).Ticks / TimeSpan.TicksPerSecond * TimeSpan.TicksPerSecond, DateTimeKind.Utc);
 
         static int Index(JsonObject table, string key) => table.Select(p => p.Key).ToList().IndexOf(key) + 1;
 

@@ -215,15 +215,13 @@ namespace DorreVel.Shared.Pages
         }
 
         /// <summary>
-        /// The finalizer only runs after the page is no longer reachable, and clears the layout's
-        /// children and drops the field references. The fields not listed here keep their
-        /// references.
+        /// The finalizer only runs after the page is no longer reachable, and drops the field
+        /// references; it leaves the views alone, as they may be finalized already. The fields not
+        /// listed here keep their references.
         /// </summary>
         ~LogInPage()
         {
-            _LoadingView.Content = null;
             _LoadingView = null;
-            _Layout.Children.Clear();
             _Layout = null;
             _EmailEntry = null;
             _EmailLabel = null;
