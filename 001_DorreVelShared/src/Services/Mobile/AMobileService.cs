@@ -122,9 +122,9 @@ namespace DorreVel.Shared.Services.Mobile
 
         public bool Log(string eventKey, string details, object data, string exception, bool status = false, MobilePriority priority = MobilePriority.Debug)
         {
-            // Uses the constructor that skips the resolver, so connection is Other and user is
-            // null, and data passed here is stored as null.
-            var mobileEvent = new MobileEvent(SOLRANEX.Core.Services.Network.EConnectionType.Other, null);
+            // Uses the resolving constructor, as the overload below does, so the data passed here
+            // is serialized and kept.
+            var mobileEvent = new MobileEvent();
             mobileEvent.EventKey = eventKey;
             mobileEvent.Details = details;
             mobileEvent.Priority = priority;

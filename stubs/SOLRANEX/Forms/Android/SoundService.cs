@@ -1,5 +1,6 @@
 // Replaces the maker's framework (SOLRANEX.Forms.Android): the device's audio player. A plain
 // stand-in: it plays nothing and keeps the file, loop, volume and playing state it is given.
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace SOLRANEX.Forms.Android.Services.Sound
@@ -17,8 +18,14 @@ namespace SOLRANEX.Forms.Android.Services.Sound
 
 		public float Volume { get; set; } = 1f;
 
+		/// <summary>
+		/// Every file a player was told to play, in order (for the host and tests).
+		/// </summary>
+		public static List<string> Played { get; } = new List<string>();
+
 		public Task PlayAsync(string file, bool loop)
 		{
+			Played.Add(file);
 			CurrentFile = file;
 			IsLooping = loop;
 			IsPlaying = true;

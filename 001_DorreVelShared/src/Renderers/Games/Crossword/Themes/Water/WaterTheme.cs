@@ -568,7 +568,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water
         /// Returns true when there was nothing to close, so the caller can carry on with its
         /// default back handling.
         /// </summary>
-        public bool onBackButtonPressed(GameScene scene)
+        public bool onBackButtonPressed(Crossword.GameScene scene)
         {
             if (scene != null && scene.Equals(Scene) && OpenDialog != null)
             {

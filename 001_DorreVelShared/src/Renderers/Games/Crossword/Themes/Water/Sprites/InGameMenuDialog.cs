@@ -206,7 +206,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water.Sprites
                 // the dialog.
                 currDialog.Visible = false;
                 currDialog.Parent.RemoveFromParent();
-                base.Parent.ResumeListeners();
+                base.Parent.ResumeListeners(true);
 
                 Visible = true;
             };
@@ -326,7 +326,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water.Sprites
             {
                 currDialog.Visible = false;
                 currDialog.Parent.RemoveFromParent();
-                base.Parent.ResumeListeners();
+                base.Parent.ResumeListeners(true);
 
                 Visible = true;
             };
@@ -372,7 +372,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water.Sprites
 
                 // Make the menu dialog visible again
                 Visible = true;
-                base.Parent.ResumeListeners();
+                base.Parent.ResumeListeners(true);
 
             });
             dialog = new ButtonDialog("Quit Game?", "Are you sure you want to quit?\n", "Yes", () =>
