@@ -218,7 +218,7 @@ namespace DorreVel.Shared.ViewModels
 
                 var applicationService = Resolver.Resolve<IApplicationService>();
 
-                var uri = string.Format("{0}?e={1}&app=true&pid={2}", "/coupon.html", prize.EntryId, 3);
+                var uri = string.Format("{0}?e={1}&app=true&pid={2}", "coupon.html", prize.EntryId, 3);
 
                 var page = new RemoteCouponContentPage("Coupon", uri, false);
                 await this.Navigation.PushAsync(page, true);
@@ -232,9 +232,7 @@ namespace DorreVel.Shared.ViewModels
 
             var service = Resolver.Resolve<IGamesService>();
 
-            // Always asks for page 1 with up to 500 items, whatever _Page holds, so each call may
-            // return the same first page.
-            var result = await service?.GetHistory(1, 500, 3);
+            var result = await service?.GetHistory(_Page, 500, 3);
             if (result != null && result.Success)
             {
                 Pager<GameHistoryData> pager = result.Data;
@@ -271,7 +269,7 @@ namespace DorreVel.Shared.ViewModels
                 {
                     var applicationService = Resolver.Resolve<IApplicationService>();
 
-                    var url = string.Format("{0}{1}", applicationService.RetrieveValue<string>("BaseUrl"), "/account_history.html");
+                    var url = string.Format("{0}{1}", applicationService.RetrieveValue<string>("BaseUrl"), "account_history.html");
                     SOLRANEXApplication.TrackEvent("ACCOUNT_HISTORY");
                     Device.OpenUri(new Uri(url));
                 }
