@@ -20,7 +20,7 @@ using CrosswordScene = DorreVel.Shared.Renderers.Games.Crossword.GameScene;
 
 namespace DorreVel.Tests.Jobs
 {
-    // The bonus round (issue 12): player1 plays game 1001 ($10, multiplier letter B, chunks "2" and "$10" -> "$20").
+    // The bonus round: player1 plays game 110 ($10, multiplier letter B, chunks "2" and "$10" -> "$20").
     public class BonusRoundTests
     {
         static CCGameView View => InteractiveGameViewModel.MainGameView;
@@ -60,8 +60,8 @@ namespace DorreVel.Tests.Jobs
             // Another test's unplayed games of player1 would be played first: they are closed.
             for (int id; (id = Result(Games.Unplayed("cashword")).Data.Oldest) != 0;)
                 Wait(Games.UpdateGame("cashword", id, false, true));
-            // The code entry page takes 3-digit game numbers only, so the code goes in as its Submit sends it.
-            Assert.True(Result(Games.SubmitEntry("cashword", "1001", null, null, "TENX4K8M", null)).Success);
+            // The code goes in as the code entry page's Submit sends it.
+            Assert.True(Result(Games.SubmitEntry("cashword", "110", null, null, "TENX4K8M", null)).Success);
             ((MainPageViewModel)Top.BindingContext).PageCommand.Execute("Play4Prizes");
             Assert.True(Until(() => Top is EnterCodesPage p && ((EnterCodeViewModel)p.BindingContext).PlayNowVisible && !((ViewModel)p.BindingContext).IsBusy));
             ((EnterCodeViewModel)Top.BindingContext).Command.Execute("Play");
@@ -131,7 +131,7 @@ namespace DorreVel.Tests.Jobs
             Assert.True(Until(() => Top is MainPage));
             ((MainPageViewModel)Top.BindingContext).PageCommand.Execute("TryIt");
             Assert.True(Until(() => View?.Director.RunningScene is CrosswordScene));
-            var sub = StartBonus("1001");
+            var sub = StartBonus("110");
             var target = Sprite("bonus/target");
 
             // While the rules show, a press on the target does nothing.
@@ -159,7 +159,7 @@ namespace DorreVel.Tests.Jobs
             Assert.True(sub.Missile.Visible);
 
             // Ticked, the rules don't show in the next round, and the cannon answers at once.
-            sub = StartBonus("1001");
+            sub = StartBonus("110");
             Run(3);
             Assert.Null(Label("How to Play"));
             Press(Sprite("bonus/target"));

@@ -156,7 +156,7 @@ namespace DorreVel.Tests.Jobs
         {
             Launch();
             SignIn("player12", "Cashword12!");
-            int coupon = Entry("301", "CW3P12PLAY"), treasure = Entry("1001", "TEN12PLAYX"), word = Entry("2001", "TWENTY12PL");
+            int coupon = Entry("301", "CW3P12PLAY"), treasure = Entry("110", "TEN12PLAYX"), word = Entry("120", "TWENTY12PL");
             PlayFromHistory(coupon);
             var dialog = PlayToEnd();
             Assert.Equal(new[] { "3", "2" }, Texts(Header));
