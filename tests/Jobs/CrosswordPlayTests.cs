@@ -113,6 +113,16 @@ namespace DorreVel.Tests.Jobs
             Assert.NotSame(first, Playing(204));
             Back();
             Assert.True(Until(() => Top is MainPage));
+
+            // Try It while the server can't be reached: its alert, then home.
+            var api = Environment.GetEnvironmentVariable("PORTAL_API_URL");
+            Environment.SetEnvironmentVariable("PORTAL_API_URL", "http://127.0.0.1:9/");
+            try
+            {
+                ((MainPageViewModel)App.HomePage.BindingContext).PageCommand.Execute("TryIt");
+                Assert.True(Until(() => Top is MainPage && LastAlert?.StartsWith("ALERT: Error | We're currently having difficulties") == true));
+            }
+            finally { Environment.SetEnvironmentVariable("PORTAL_API_URL", api); }
         }
 
         [Fact]
