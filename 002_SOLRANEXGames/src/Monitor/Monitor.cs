@@ -250,7 +250,12 @@ namespace SOLRANEX.Games.Monitor
 			foreach (var keyValue in temp)
 			{
 				T observer = keyValue.Key;
-				foreach (var observs01 in keyValue.Value)
+				List<T> observs;
+				lock (observers){
+					// A snapshot, as above: finalizers unsubscribe from other threads.
+					observs = new List<T>(keyValue.Value);
+				}
+				foreach (var observs01 in observs)
 				{
 					// Only generic subscribers get this dispatch, and a duplicated generic marker
 					// makes the callback run once for each copy.
