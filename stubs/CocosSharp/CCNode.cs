@@ -74,27 +74,17 @@ namespace CocosSharp
         public virtual float ScaleY { get => scaleY; set => scaleY = value; }
         public CCSize ScaledContentSize => new CCSize(ContentSize.Width * ScaleX, ContentSize.Height * ScaleY);
 
-        public CCScene Scene
-        {
-            get
-            {
-                CCNode n = this;
-                while (n != null && !(n is CCScene))
-                    n = n.Parent;
-                return n as CCScene;
-            }
-        }
+        public CCScene Scene => Nearest<CCScene>();
 
         // The nearest layer at or above this node.
-        public CCLayer Layer
+        public CCLayer Layer => Nearest<CCLayer>();
+
+        T Nearest<T>() where T : CCNode
         {
-            get
-            {
-                CCNode n = this;
-                while (n != null && !(n is CCLayer))
-                    n = n.Parent;
-                return n as CCLayer;
-            }
+            CCNode n = this;
+            while (n != null && !(n is T))
+                n = n.Parent;
+            return n as T;
         }
 
         public CCGameView GameView
