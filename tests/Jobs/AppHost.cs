@@ -2,13 +2,17 @@
 // host does (example/ does the same by hand); tests drive pages by their commands and bound
 // properties and pump the main-thread queue as the device would.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using DorreVel.Droid;
 using System.Threading.Tasks;
+using CocosSharp;
 using DorreVel.Shared;
+using DorreVel.Shared.ViewModels;
+using SOLRANEX.Core.Services.Game;
 using SOLRANEX.Core.IOC;
 using SOLRANEX.Core.Services.User;
 using Rg.Plugins.Popup.Services;
@@ -19,7 +23,7 @@ using Forms = Xamarin.Forms.Platform.Android.Forms;
 
 namespace DorreVel.Tests.Jobs
 {
-    public static class AppHost
+    static class AppHost
     {
         static Microsoft.AspNetCore.Builder.WebApplication _Portal;
 
@@ -75,10 +79,26 @@ namespace DorreVel.Tests.Jobs
 
         public static string LastAlert => Forms.Alerts.LastOrDefault();
 
+        public static MainPageViewModel Home => (MainPageViewModel)App.HomePage.BindingContext;
+
+        public static IGamesService GamesApi => Resolver.Resolve<IGamesService>();
+
+        // The page's elements, itself first, and the first of type T that matches.
+        public static IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
+
+        public static T Find<T>(Page page, Func<T, bool> match = null) where T : Element => All(page).OfType<T>().First(x => match == null || match(x));
+
+        // The running game view and the nodes of a scene graph, each once.
+        public static CCGameView View => InteractiveGameViewModel.MainGameView;
+
+        public static IEnumerable<CCNode> Nodes(CCNode n) => new[] { n }.Concat(n.Children.SelectMany(Nodes)).Distinct();
+
         // Signs a user of the server's data in or out through the user service, as a finished login or logout leaves it.
         public static void SignIn(string user = "player1", string password = "Cashword1!") => Wait(Resolver.Resolve<IUserService>().Authenticate(user, password, true));
 
         public static void SignOut() => Wait(Resolver.Resolve<IUserService>().UnAuthenticate(true));
+
+        public static T Get<T>(Task<T> task) { Wait(task); return task.Result; }
 
         public static void Wait(Task task) => Xunit.Assert.True(Until(() => task.IsCompleted) && !task.IsFaulted, task.Exception?.ToString());
     }

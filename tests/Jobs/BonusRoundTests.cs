@@ -23,8 +23,6 @@ namespace DorreVel.Tests.Jobs
     // The bonus round: player1 plays game 110 ($10, multiplier letter B, chunks "2" and "$10" -> "$20").
     public class BonusRoundTests
     {
-        static CCGameView View => InteractiveGameViewModel.MainGameView;
-        static IEnumerable<CCNode> Nodes(CCNode n) => new[] { n }.Concat(n.Children.SelectMany(Nodes));
         static IEnumerable<CCNode> All => Nodes(View.Director.RunningScene);
         static CCSprite Sprite(string frame) => All.OfType<CCSprite>().Last(s => s.SpriteFrame?.Name == frame);
         static CCLabel Label(string text) => All.OfType<CCLabel>().FirstOrDefault(l => l.Text.Trim() == text);
@@ -44,9 +42,7 @@ namespace DorreVel.Tests.Jobs
             return done();
         }
 
-        static IGamesService Games => Resolver.Resolve<IGamesService>();
-        static T Result<T>(System.Threading.Tasks.Task<T> task) { Wait(task); return task.Result; }
-        static int Unplayed() => Result(Games.Unplayed("cashword")).Data.Count;
+        static int Unplayed() => Get(GamesApi.Unplayed("cashword")).Data.Count;
 
         static void ShowRules() => Resolver.Resolve<ICachingService>().Set("ShowInstructions", true);
 
@@ -58,10 +54,10 @@ namespace DorreVel.Tests.Jobs
             SignIn();
             Assert.True(Until(() => Top is MainPage && !App.IsExpired));
             // Another test's unplayed games of player1 would be played first: they are closed.
-            for (int id; (id = Result(Games.Unplayed("cashword")).Data.Oldest) != 0;)
-                Wait(Games.UpdateGame("cashword", id, false, true));
+            for (int id; (id = Get(GamesApi.Unplayed("cashword")).Data.Oldest) != 0;)
+                Wait(GamesApi.UpdateGame("cashword", id, false, true));
             // The code goes in as the code entry page's Submit sends it.
-            Assert.True(Result(Games.SubmitEntry("cashword", "110", null, null, "TENX4K8M", null)).Success);
+            Assert.True(Get(GamesApi.SubmitEntry("cashword", "110", null, null, "TENX4K8M", null)).Success);
             ((MainPageViewModel)Top.BindingContext).PageCommand.Execute("Play4Prizes");
             Assert.True(Until(() => Top is EnterCodesPage p && ((EnterCodeViewModel)p.BindingContext).PlayNowVisible && !((ViewModel)p.BindingContext).IsBusy));
             ((EnterCodeViewModel)Top.BindingContext).Command.Execute("Play");

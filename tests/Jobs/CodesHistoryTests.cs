@@ -27,7 +27,6 @@ namespace DorreVel.Tests.Jobs
     // player1 enters a code, player2 errs until locked, player3 has a history: coupon, no prize, unplayed.
     public class CodesHistoryTests
     {
-        static IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
 
         // The texts of the labels and buttons on screen.
         static List<string> Shown(Element e) => e is VisualElement v && !v.IsVisible ? new List<string>()
@@ -80,23 +79,21 @@ namespace DorreVel.Tests.Jobs
 
         static bool Locked(EnterCodesPage page) => page.BindingContext is EnterCodeViewModel vm && !vm.EntryEnabled && !vm.GameEnabled && !vm.EntryCommand.CanExecute(null) && !ButtonOf(page, "Submit").IsEnabled;
 
-        static T Get<T>(Task<T> task) { Wait(task); return task.Result; }
 
-        static IGamesService Games => Resolver.Resolve<IGamesService>();
 
         static HistoryCellTemplate[] Rows(Page page) => ((ITemplatedItemsView<Cell>)All(page).OfType<ExListView>().First()).TemplatedItems.Cast<HistoryCellTemplate>().ToArray();
 
         static int Playing => (Top.BindingContext as CashwordGameViewModel)?.InteractiveGame?.Id ?? 0;
 
-        static List<GameHistoryData> Mine() => Get(Games.GetHistory(1, 500, 3)).Data.Data;
+        static List<GameHistoryData> Mine() => Get(GamesApi.GetHistory(1, 500, 3)).Data.Data;
 
         static List<GameHistoryData> Player3History()
         {
             if (Mine().Count == 0)
             {
-                Wait(Games.SubmitEntry("cashword", "301", null, null, null, "CW3G7K9M3P"));
+                Wait(GamesApi.SubmitEntry("cashword", "301", null, null, null, "CW3G7K9M3P"));
                 foreach (var code in new[] { "501 5QY3RS8U2W", "301 CW3F6J8L2N" })
-                    Wait(Games.UpdateGame("cashword", Get(Games.SubmitEntry("cashword", code.Remove(3), null, null, null, code.Substring(4))).Data.Game.Id, false, true));
+                    Wait(GamesApi.UpdateGame("cashword", Get(GamesApi.SubmitEntry("cashword", code.Remove(3), null, null, null, code.Substring(4))).Data.Game.Id, false, true));
             }
             return Mine();
         }
@@ -114,11 +111,11 @@ namespace DorreVel.Tests.Jobs
             Assert.Equal("ALERT: Success! | Your code has been accepted. You have a new $3 Cashword game to play. | [Close]", LastAlert);
             Assert.True(Until(() => vm.PrizeGamesLeft == before + 1 && !vm.IsLoading));
 
-            var oldest = Get(Games.Unplayed("cashword")).Data.Oldest;
+            var oldest = Get(GamesApi.Unplayed("cashword")).Data.Oldest;
             Tap(page, "Play Game");
             Assert.True(Until(() => Top is CrosswordGamePage && Playing == oldest));
             // Leaves player1 no unplayed game made here.
-            Wait(Games.UpdateGame("cashword", Mine().First(h => h.Code == "CW3E5H7J9K").Entry.Game.Id, false, true));
+            Wait(GamesApi.UpdateGame("cashword", Mine().First(h => h.Code == "CW3E5H7J9K").Entry.Game.Id, false, true));
         }
 
         [Fact]

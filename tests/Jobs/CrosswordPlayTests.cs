@@ -23,14 +23,10 @@ namespace DorreVel.Tests.Jobs
     // Crossword games played by touches and steps of time.
     public class CrosswordPlayTests
     {
-        static CCGameView View => InteractiveGameViewModel.MainGameView;
         static CCScene Scene => View.Director.RunningScene;
-        static IGamesService Games => Resolver.Resolve<IGamesService>();
-        static IEnumerable<CCNode> Nodes(CCNode n) => new[] { n }.Concat(n.Children.SelectMany(Nodes)).Distinct();
         static IEnumerable<T> All<T>(CCNode n = null) => Nodes(n ?? Scene).OfType<T>();
         static string[] Texts(CCNode n) => All<CCLabel>(n).Select(l => l.Text.Trim()).Where(t => t != "").ToArray();
         static HeaderComponent Header => All<HeaderComponent>().Single();
-        static T Get<T>(System.Threading.Tasks.Task<T> task) { Wait(task); return task.Result; }
         static void Back() => Xamarin.Forms.Application.Current.MainPage.SendBackButtonPressed();
 
         // Steps time by 0.1 s, pumping the main thread, until done holds.
@@ -85,7 +81,7 @@ namespace DorreVel.Tests.Jobs
             return fails ? null : Playing(id);
         }
 
-        static int Entry(string game, string code) => Get(Games.SubmitEntry("cashword", game, null, null, null, code)).Data.Game.Id;
+        static int Entry(string game, string code) => Get(GamesApi.SubmitEntry("cashword", game, null, null, null, code)).Data.Game.Id;
 
         static void StartFun()
         {
@@ -138,7 +134,7 @@ namespace DorreVel.Tests.Jobs
             codes.EntryCode = "5P11PLAYQR";
             codes.Command.Execute("Submit");
             Assert.True(Until(() => codes.PlayNowVisible && !codes.IsBusy));
-            var id = Get(Games.Unplayed("cashword")).Data.Oldest;
+            var id = Get(GamesApi.Unplayed("cashword")).Data.Oldest;
             codes.Command.Execute("Play");
             Assert.Equal(5, Playing(id).PricePoint);
 
@@ -156,7 +152,7 @@ namespace DorreVel.Tests.Jobs
             // Both multiplier gems reached the meter (step 2).
             Assert.Equal(362f, All<MultiplierMeterComponent>().Single()._Fish.PositionX);
             Assert.Equal(new[] { "Sorry!", "You completed 2 words.", "This game is not a winner." }, Texts(dialog).Take(3));
-            Assert.Equal(0, Get(Games.Unplayed("cashword")).Data.Count);
+            Assert.Equal(0, Get(GamesApi.Unplayed("cashword")).Data.Count);
             Press("ReturnHome", dialog);
             Assert.True(Until(() => Top is MainPage));
         }
@@ -191,8 +187,8 @@ namespace DorreVel.Tests.Jobs
             // With the other games played elsewhere meanwhile, Play Next opens code entry.
             PlayFromHistory(coupon);
             dialog = PlayToEnd();
-            Wait(Games.UpdateGame("cashword", treasure, false, true));
-            Wait(Games.UpdateGame("cashword", word, false, true));
+            Wait(GamesApi.UpdateGame("cashword", treasure, false, true));
+            Wait(GamesApi.UpdateGame("cashword", word, false, true));
             Press("PlayNext", dialog);
             Assert.True(Until(() => Top is EnterCodesPage));
             Assert.IsType<MainPage>(Stack[Stack.Length - 2]);

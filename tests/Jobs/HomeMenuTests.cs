@@ -25,15 +25,12 @@ namespace DorreVel.Tests.Jobs
     {
         const string Content = "https://portal.example/mcontent.html?a=";
 
-        static IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
 
-        static T Find<T>(Page page, Func<T, bool> match = null) where T : Element => All(page).OfType<T>().First(x => match == null || match(x));
 
         static Button Button(string text) => Find<Button>(Top, b => b.Text?.Trim() == text);
 
         static void Press(string text) => ((IButtonController)Button(text)).SendClicked();
 
-        static MainPageViewModel Home => (MainPageViewModel)App.HomePage.BindingContext;
 
         static ICachingService Cache => Resolver.Resolve<ICachingService>();
 

@@ -19,9 +19,7 @@ namespace DorreVel.Tests.Jobs
 {
     public class LoginSessionTests
     {
-        static IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
 
-        static T Find<T>(Page page, Func<T, bool> match = null) where T : Element => All(page).OfType<T>().First(x => match == null || match(x));
 
         static string[] Texts(Page page) => All(page).OfType<Label>().Select(l => l.Text).ToArray();
 
@@ -31,7 +29,6 @@ namespace DorreVel.Tests.Jobs
 
         static User CurrentUser => Resolver.Resolve<IUserService>().CurrentUser;
 
-        static MainPageViewModel Home => (MainPageViewModel)App.HomePage.BindingContext;
 
         // Signed out, on the home page: Play For Prizes opens the login page.
         static LoginViewModel OpenLogin()
