@@ -83,11 +83,12 @@ namespace DorreVel.Tests.Jobs
 
         static int Entry(string game, string code) => Get(GamesApi.SubmitEntry("cashword", game, null, null, null, code)).Data.Game.Id;
 
-        static void StartFun()
+        static Droid.MainActivity StartFun()
         {
-            Launch();
+            var activity = Launch();
             ((MainPageViewModel)App.HomePage.BindingContext).PageCommand.Execute("TryIt");
             Assert.False(Playing(204).IsPrizeGame);
+            return activity;
         }
 
         [Fact]
@@ -108,7 +109,7 @@ namespace DorreVel.Tests.Jobs
             Press("PlayNew", dialog);
             Assert.NotSame(first, Playing(204));
             Back();
-            Assert.True(Until(() => Top is MainPage));
+            Assert.True(Until(() => Top is MainPage && App.MusicPlayer.IsPlaying));
 
             // Try It while the server can't be reached: its alert, then home.
             var api = Environment.GetEnvironmentVariable("PORTAL_API_URL");
@@ -202,17 +203,24 @@ namespace DorreVel.Tests.Jobs
         [Fact]
         public void MenuTogglesSoundShowsPrizesAndHowToPlayAndQuits()
         {
-            StartFun();
+            var activity = StartFun();
             var cache = Resolver.Resolve<ICachingService>();
             var music = (SoundService)typeof(GameAudioService).GetField("_Music", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameAudioService.Instance);
-            Assert.Equal(("129_loop4_deep-in-the-ocean_0020.mp3", true), (music.CurrentFile, music.IsPlaying));
+            // The game's track plays alone; leaving the app pauses it and coming back resumes it.
+            Assert.Equal(("129_loop4_deep-in-the-ocean_0020.mp3", true, false), (music.CurrentFile, music.IsPlaying, App.MusicPlayer.IsPlaying));
+            activity.PerformPause();
+            activity.PerformStop();
+            Assert.False(music.IsPlaying || App.MusicPlayer.IsPlaying);
+            activity.PerformStart();
+            activity.PerformResume();
+            Assert.Equal((true, false), (music.IsPlaying, App.MusicPlayer.IsPlaying));
             try
             {
                 Press("MENU");
                 var menu = All<InGameMenuDialog>().Single();
                 Press("btn_sound_on.png", menu);
                 Press("btn_music_on.png", menu);
-                Assert.Equal((false, false, false), (cache.Get("SfxToggle", true), cache.Get("MusicToggle", true), music.IsPlaying));
+                Assert.Equal((false, false, false, false), (cache.Get("SfxToggle", true), cache.Get("MusicToggle", true), music.IsPlaying, App.MusicPlayer.IsPlaying));
                 // Back closes the menu; the game goes on without sound effects.
                 Back();
                 Assert.Empty(All<InGameMenuDialog>());
@@ -233,7 +241,9 @@ namespace DorreVel.Tests.Jobs
                 Tap(All<ButtonDialog>().Last().CloseButton);
                 Press("btn_logout.png");
                 Press("Yes");
+                // Home after quitting with music off: its button says off and nothing plays.
                 Assert.True(Until(() => Top is MainPage));
+                Assert.Equal(("btn_music_off.png", false, false), (Home.MusicImageSource, App.MusicPlayer.IsPlaying, music.IsPlaying));
             }
             finally
             {

@@ -1,5 +1,6 @@
 // Missing piece of the app: the game's sound player. App.cs subscribes it to the Monitor; it plays
-// the sound and music messages through SoundService, by the names in AudioFileMapping.
+// the sound and music messages through SoundService, by the names in AudioFileMapping, and keeps
+// the app's home track paused while the game's track is wanted.
 using SOLRANEX.Core.IOC;
 using SOLRANEX.Core.Services.Caching;
 using SOLRANEX.Forms.Android.Services.Sound;
@@ -40,7 +41,7 @@ namespace DorreVel.Shared.Audio
         public void onStopMusic()
         {
             _Playing = false;
-            UpdateMusic(false);
+            UpdateMusic(IsOn("MusicToggle"));
         }
 
         public void onMusicToggled(bool on)
@@ -59,7 +60,8 @@ namespace DorreVel.Shared.Audio
         }
 
         /// <summary>
-        /// Plays the game's track while it is wanted and music is on, else pauses it.
+        /// Plays the game's track while it is wanted and music is on, else pauses it; the home track
+        /// plays only when music is on and the game's track is not wanted.
         /// </summary>
         private void UpdateMusic(bool on)
         {
@@ -69,6 +71,7 @@ namespace DorreVel.Shared.Audio
                 _Music.PlayAsync(_Track, true);
             else
                 _Music.Play();
+            App.Instance?.SetBackgroundMusic(on && !_Playing);
         }
     }
 }

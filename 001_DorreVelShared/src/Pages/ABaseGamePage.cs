@@ -1,4 +1,6 @@
 using System;
+using SOLRANEX.Core.IOC;
+using SOLRANEX.Core.Services.Caching;
 using SOLRANEX.Forms.MVVM.Pages;
 using SOLRANEX.Forms.Views;
 using CocosSharp;
@@ -255,10 +257,12 @@ namespace DorreVel.Shared.Pages
 
 		public void OnResume()
 		{
+			Audio.GameAudioService.Instance.onMusicToggled(Resolver.Resolve<ICachingService>().Get(AppConfig.MusicToggleCacheKey, true));
 		}
 
 		public void OnSleep()
 		{
+			Audio.GameAudioService.Instance.onMusicToggled(false);
 		}
 
 		public void OnStart()
