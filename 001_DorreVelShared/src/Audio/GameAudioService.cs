@@ -19,7 +19,7 @@ namespace DorreVel.Shared.Audio
         private string _Track;
         private bool _Playing;
 
-        private static bool IsOn(string toggle)
+        internal static bool IsOn(string toggle)
         {
             return Resolver.Resolve<ICachingService>().Get(toggle, true);
         }

@@ -1,6 +1,4 @@
 using System;
-using SOLRANEX.Core.IOC;
-using SOLRANEX.Core.Services.Caching;
 using SOLRANEX.Forms.MVVM.Pages;
 using SOLRANEX.Forms.Views;
 using CocosSharp;
@@ -257,7 +255,7 @@ namespace DorreVel.Shared.Pages
 
 		public void OnResume()
 		{
-			Audio.GameAudioService.Instance.onMusicToggled(Resolver.Resolve<ICachingService>().Get(AppConfig.MusicToggleCacheKey, true));
+			Audio.GameAudioService.Instance.onMusicToggled(Audio.GameAudioService.IsOn(AppConfig.MusicToggleCacheKey));
 		}
 
 		public void OnSleep()
