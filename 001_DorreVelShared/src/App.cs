@@ -106,8 +106,9 @@ namespace DorreVel.Shared
 				 if (e.Session.UserId != null)
 				 {
 					 // Milliseconds until the warning, which is ExpireNotification seconds before
-					 // expiry. Expiry in 10 minutes with ExpireNotification 60 gives 540000.
-					 int d = (int)(e.Session.ExpiresAt.Subtract(new TimeSpan(0, 0, e.Session.ExpireNotification)) - DateTime.Now).TotalMilliseconds;
+					 // expiry. Expiry in 10 minutes with ExpireNotification 60 gives 540000; a
+					 // warning time already passed gives 0, so it shows at once.
+					 int d = Math.Max(0, (int)(e.Session.ExpiresAt.Subtract(new TimeSpan(0, 0, e.Session.ExpireNotification)) - DateTime.Now).TotalMilliseconds);
 					 sessionExpire = e.Session.ExpiresAt;
 					 
 					 if (KeepAliveTimer == null){

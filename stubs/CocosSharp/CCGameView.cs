@@ -1,5 +1,5 @@
 // Stand-in of the CocosSharp engine: scenes, layers, the director and the game view. Time moves only when the host
-// calls CCGameView.Step, and touches come only from the host's TouchBegan/TouchMoved/TouchEnded calls.
+// calls CCGameView.Step, and touches come only from the host's TouchBegan/TouchMoved/TouchEnded/TouchCancelled calls.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -139,7 +139,12 @@ namespace CocosSharp
             }
         }
 
-        public void TouchEnded(CCPoint location)
+        public void TouchEnded(CCPoint location) => Finish(location, listener => listener.OnTouchEnded);
+
+        // The system takes the finger's touch away (Android's ACTION_CANCEL) where it last was.
+        public void TouchCancelled() => Finish(touch?.Location ?? default(CCPoint), listener => listener.OnTouchCancelled);
+
+        void Finish(CCPoint location, System.Func<CCEventListenerTouchOneByOne, System.Action<CCTouch, CCEvent>> handler)
         {
             if (touch == null)
                 return;
@@ -150,7 +155,7 @@ namespace CocosSharp
             foreach (var listener in listeners)
             {
                 if (listener.IsActive)
-                    listener.OnTouchEnded?.Invoke(ended, touchEvent);
+                    handler(listener)?.Invoke(ended, touchEvent);
             }
         }
 

@@ -139,7 +139,15 @@ namespace DorreVel.Tests.Jobs
             codes.Command.Execute("Play");
             Assert.Equal(5, Playing(id).PricePoint);
 
-            Press("HINT");
+            // The hint comes with the press; one that the system then cancels doesn't leave the button down.
+            var hint = All<ButtonSprite>().First(b => b.Name == "HINT");
+            var up = hint.SpriteFrame?.Name;
+            View.TouchBegan(hint.PositionWorldspace);
+            Run(0.1f);
+            Assert.NotEqual(up, hint.SpriteFrame?.Name);
+            View.TouchCancelled();
+            Run(0.1f);
+            Assert.Equal(up, hint.SpriteFrame?.Name);
             var call = All<CallLetterSprite>().Single(c => c.Letter.IsState("HINT"));
             Tap(call.Top);
             Assert.True(call.Letter.Character == 'F' && call.Letter.IsRevealed() && !call.Letter.IsState("HINT"));

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Runtime.ExceptionServices;
 using DorreVel.Shared.Pages;
 using DorreVel.Shared.Services.Mobile;
@@ -87,16 +91,36 @@ namespace DorreVel.Tests.Jobs
 
             var failed = Crash(log, "Crash not sent");
             var url = Environment.GetEnvironmentVariable("PORTAL_API_URL");
-            Environment.SetEnvironmentVariable("PORTAL_API_URL", "http://127.0.0.1:9/");
+            // A server that takes the calls and answers none until it drops them.
+            var server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            var held = new List<TcpClient>();
+            var heard = "";
+            Environment.SetEnvironmentVariable("PORTAL_API_URL", "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/");
             try
             {
-                // A failed post raises no answer event; the rows read unsynced again once it is rolled back.
+                // A failed post raises no answer event; the rows stay unsynced, and a tap logged while it waited stays too.
                 Assert.Null(NextStart(log, "Send", 0));
                 Assert.Contains(Forms.Alerts, a => a.StartsWith(CrashAsk));
+                Assert.True(Until(() =>
+                {
+                    while (server.Pending()) held.Add(server.AcceptTcpClient());
+                    foreach (var c in held.Where(c => c.Available > 0))
+                        heard += Encoding.ASCII.GetString(new BinaryReader(c.GetStream()).ReadBytes(c.Available));
+                    return heard.Contains("POST /app/sync");
+                }));
+                Home.ToggleSoundCommand.Execute("Sfx");
+                Home.ToggleSoundCommand.Execute("Sfx");
+                var tapped = log.FetchLast();
+                Assert.Equal("Settings", tapped.EventKey);
+                held.ForEach(c => c.Close());
                 Assert.True(Until(() => log.FetchUnsynced().Count(e => e.EventID == kept.EventID || e.EventID == failed.EventID) == 2));
+                Pump();
+                Assert.Contains(log.FetchUnsynced(), e => e.EventID == tapped.EventID);
             }
             finally
             {
+                server.Stop();
                 Environment.SetEnvironmentVariable("PORTAL_API_URL", url);
             }
             Launch();

@@ -197,6 +197,16 @@ namespace DorreVel.Tests.Jobs
         }
 
         [Fact]
+        public void ASessionShorterThanItsWarningWarnsAtOnce()
+        {
+            WithShortSession(2, 5, activity =>
+            {
+                SignIn();
+                Assert.True(Popup("Warning", 1));
+            });
+        }
+
+        [Fact]
         public void ResumeKeepsTheSessionAliveAndDismissesTheWarning()
         {
             WithShortSession(4, 1, activity =>

@@ -142,7 +142,7 @@ namespace DorreVel.Shared.ViewModels
                     string title = "Error";
                     string message = "We're currently having difficulties connecting to the server. Please try again.";
                     // The first server message replaces the default title and text; any further
-                    // messages are ignored.
+                    // messages are ignored. Without messages the defaults are shown.
                     if (result.Messages.Count > 0)
                     {
                         title = result.Messages[0].Type;
@@ -183,6 +183,10 @@ namespace DorreVel.Shared.ViewModels
                             Device.BeginInvokeOnMainThread(async () => await App.Current.MainPage.DisplayAlert(title, message, "Close"));
                         }
                     }
+                    else
+                    {
+                        Device.BeginInvokeOnMainThread(async () => await App.Current.MainPage.DisplayAlert(title, message, "Close"));
+                    }
                 }
             }
             else
@@ -198,14 +202,14 @@ namespace DorreVel.Shared.ViewModels
         }
 
         /// <summary>
-        /// Non-short-circuit &amp; evaluates every check even after one fails; flags must be
-        /// exactly 0 or 1, counts and id non-negative, activation empty, and date strings empty or
-        /// parseable.
+        /// A missing user fails at once; otherwise non-short-circuit &amp; evaluates every check
+        /// even after one fails; flags must be exactly 0 or 1, counts and id non-negative,
+        /// activation empty, and date strings empty or parseable.
         /// </summary>
         private bool ValidateUser()
         {
             // validate user data types for authentication
-            return User != null &
+            return User != null &&
                 (User.Activated == 1 || User.Activated == 0)  & 
                 string.IsNullOrEmpty(User.Activation) & 
                 IsValidEmail(User.Email) & 

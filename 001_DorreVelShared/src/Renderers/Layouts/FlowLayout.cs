@@ -188,9 +188,9 @@ namespace DorreVel.Shared.Renderers.Layouts
             foreach (GridCell cell in this.Cells)
             {
                 // Measures the far edge of the cells as placed so far: a cell at x 10, width 20,
-                // scale 1 and anchor 0.5 reaches 20.
-                width = System.Math.Max(width, cell.PositionX + cell.ContentSize.Width * cell.ScaleX * cell.AnchorPoint.X);
-                height = System.Math.Max(height, cell.PositionY + cell.ContentSize.Height * cell.ScaleY * cell.AnchorPoint.Y);
+                // scale 1 and anchor 0.5 reaches 20; with anchor 0 it reaches 30.
+                width = System.Math.Max(width, cell.PositionX + cell.ContentSize.Width * cell.ScaleX * (1 - cell.AnchorPoint.X));
+                height = System.Math.Max(height, cell.PositionY + cell.ContentSize.Height * cell.ScaleY * (1 - cell.AnchorPoint.Y));
             }
 
             return new CCSize(width, height);

@@ -39,13 +39,16 @@ namespace DorreVel.Shared.Renderers.Layouts
                 {
                     Layout layout = (Layout)value;
                     SOLRANEX.Games.Monitor.Monitor<object>.getInstance().dispatch(this, "onBeforeComponentLayout", layout);
+                    // A layout set again replaces the old one, which leaves the scene.
+                    this.layout?.RemoveFromParent();
                     this.layout = layout;
                     if (this.Background != null)
                     {
                         // With a background, the layout goes inside it at z 0 and the background
-                        // becomes the child.
+                        // becomes the child, once.
                         this.Background.AddChild(this.layout, 0);
-                        this.AddChild(this.Background);
+                        if (this.Background.Parent != this)
+                            this.AddChild(this.Background);
                     }
                     else
                     {
@@ -67,16 +70,20 @@ namespace DorreVel.Shared.Renderers.Layouts
         }
 
         /// <summary>
-        /// The finalizer runs on the garbage collector's thread, not the game loop.
+        /// The finalizer runs on the garbage collector's thread, not the game loop, so it hands its
+        /// work to the main thread.
         /// </summary>
         ~UIComponent()
         {
-            SOLRANEX.Games.Monitor.Monitor<object>.getInstance().UnSubscribe(this);
-            // ToArray takes a copy because RemoveComponent edits UIComponents during the loop.
-            foreach (UIComponent ui in this.UIComponents.ToArray())
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
-                this.RemoveComponent(ui);
-            }
+                SOLRANEX.Games.Monitor.Monitor<object>.getInstance().UnSubscribe(this);
+                // ToArray takes a copy because RemoveComponent edits UIComponents during the loop.
+                foreach (UIComponent ui in this.UIComponents.ToArray())
+                {
+                    this.RemoveComponent(ui);
+                }
+            });
         }
 
         public void AddComponent(UIComponent component)

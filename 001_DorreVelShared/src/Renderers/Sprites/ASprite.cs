@@ -267,6 +267,10 @@ namespace DorreVel.Shared.Renderers.Sprites
                 HandleTouchEnded();
                 isPressingThis = false;
                 isHeldDown = false;
+                if (TouchEnd != null)
+                {
+                    TouchEnd(this);
+                }
                 if (Monitor<object>.getInstance().dispatch(this, "onBeforeSpriteTouchEnded", touch, touchEvent))
                 {
                     Monitor<object>.getInstance().dispatch(this, "onSpriteTouchEnded", touch, touchEvent);
@@ -279,12 +283,13 @@ namespace DorreVel.Shared.Renderers.Sprites
         {
             if (isPressingThis)
             {
-                // HandleTouchCancelled is not called from here, and isHeldDown stays set.
+                HandleTouchCancelled();
                 if (TouchCancel != null)
                 {
                     TouchCancel(this);
                 }
                 isPressingThis = false;
+                isHeldDown = false;
                 Monitor<object>.getInstance().dispatch(this, "onSpriteTouchCancelled", touch, touchEvent);
             }
         }

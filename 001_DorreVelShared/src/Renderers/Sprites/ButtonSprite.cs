@@ -196,6 +196,13 @@ namespace DorreVel.Shared.Renderers.Sprites
             {
                 return;
             }
+            // As a drag off the button: the released action brings back the default scale.
+            if (_releasedAction != null)
+            {
+                StopButtonActions();
+                _releasedActionState = RunAction(_releasedAction);
+                RunIdleAction();
+            }
 
             if(TouchCancelledEvent != null){
                 TouchCancelledEvent(this);

@@ -116,11 +116,11 @@ namespace DorreVel.Shared.Renderers.Sprites
 				ASprite _from = Layers[from];
 				ASprite _to = Layers[to];
 				int tmpZOrder = _from.ZOrder;
-				int tmpOrder = _from.ZOrder;
+				int tmpOrder = _to.ZOrder;
 				_from.ZOrder = tmpOrder;
 				_to.ZOrder = tmpZOrder;
-				Layers[from] = _from;
-				Layers[to] = _to;
+				Layers[from] = _to;
+				Layers[to] = _from;
 			}
 		}
 
@@ -156,8 +156,9 @@ namespace DorreVel.Shared.Renderers.Sprites
 
 		public void Remove(ASprite sprite, bool cleanup = true) {
 			if (Layers.Contains(sprite)) {
-				if (Layers.Count > 0 && sprite.Equals(Top)) {
-					Layers[Layers.Count - 1].SetEnabled(true);
+				// The layer below the removed top becomes the enabled one.
+				if (Layers.Count > 1 && sprite.Equals(Top)) {
+					Layers[Layers.Count - 2].SetEnabled(true);
 				}
 				Layers.Remove(sprite);
 				RemoveChild(sprite, cleanup);

@@ -13,6 +13,7 @@ namespace DorreVel.Shared.Renderers.Themes
     {
         public string Name { get; set; }
         public AssetMapper Mapper { get; set; }
+        private bool _Loaded;
 
         public Theme(string name)
         {
@@ -23,12 +24,13 @@ namespace DorreVel.Shared.Renderers.Themes
         }
 
         /// <summary>
-        /// The finalizer calls unload, which raises events and unsubscribes on the GC thread, even
-        /// if load was never called.
+        /// The finalizer unloads only a theme still loaded, so an unloaded or never loaded theme
+        /// raises no unload events again.
         /// </summary>
         ~Theme()
         {
-            unload();
+            if (_Loaded)
+                unload();
         }
 
         /// <summary>
@@ -42,6 +44,7 @@ namespace DorreVel.Shared.Renderers.Themes
             Monitor<object>.getInstance().dispatch(this, "onBeforeThemeLoaded");
 
             Mapper.load();
+            _Loaded = true;
 
             Monitor<object>.getInstance().dispatch(this, "onAfterThemeLoaded");
         }
@@ -55,6 +58,7 @@ namespace DorreVel.Shared.Renderers.Themes
             Monitor<object>.getInstance().dispatch(this, "onBeforeThemeUnloaded");
 
             Mapper.unload();
+            _Loaded = false;
 
             Monitor<object>.getInstance().dispatch(this, "onAfterThemeUnloaded");
 

@@ -210,12 +210,11 @@ namespace DorreVel.Shared.Services.Mobile
             {
                 var events = FetchUnsynced();
 
-                //Mark events as synced
-                this._Database.BeginTransaction();
+                //Mark events as synced; the rows are written only once the server has them, so no
+                //transaction is open while the post is awaited and rows logged meanwhile stay.
                 foreach (var e in events)
                 {
                     e.Synced = true;
-                    this._Database.Update(e);
                 }
 
                 //Serialize events
@@ -232,25 +231,22 @@ namespace DorreVel.Shared.Services.Mobile
                 var response = await this.PostAsync("app/sync", postData);
                 if (response == null)
                 {
-                    this._Database.Rollback();
                     return new ApiResult(false, new List<ApiMessage>().AsReadOnly());
                 }
 
                 if (response.StatusCode == 200)//let's assume the remote server was able to process the data
                 {
-                    this._Database.Commit();
+                    this._Database.UpdateAll(events);
                     return new ApiResult(true, response.Messages.AsReadOnly());
                 }
                 else
                 {
-                    this._Database.Rollback();
                     return new ApiResult(false, response.Messages.AsReadOnly());
                 }
             }
             catch (Exception e)
             {
-                // An exception after BeginTransaction leaves the transaction open, because neither
-                // Commit nor Rollback runs on that path.
+                // Nothing is written before the post succeeds, so a failure leaves the rows unsynced.
                 throw e;
             }
         }

@@ -118,8 +118,9 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Animations
       GridLetterSprite.Layers[0].SetSpriteFrame(ThemeManager.Map("crossword/grid/tile/uncovered"));
       GridLetterSprite.Layers[1].SetSpriteFrame(ThemeManager.Map("crossword/letter/latex/" + GridLetterSprite.Letter.ToString().ToUpper()));
       
-      // The flash is attached before base.Run so it has a parent when its actions begin.
+      // The flash is attached and shown before base.Run so it has a parent when its actions begin.
       GridLetterSprite.Layers[0].AddChild(_Flash, 0);
+      _Flash.Visible = true;
       
       base.Run();
     }

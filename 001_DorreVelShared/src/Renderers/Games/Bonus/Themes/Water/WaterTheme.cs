@@ -495,11 +495,9 @@ namespace DorreVel.Shared.Renderers.Games.Bonus.Themes.Water
             var decoCrystal = new ASprite("crossword/water/decoration/crystal");
             decoCrystal.SetEnabled(false);
             decoCrystal.SetWidth(125);
-            // This width uses the rock's X scale rather than the crystal's own, so changing the
-            // rock's size moves the crystal too.
             decoCrystal.PositionX = ((float)ScreenConfig.Width) 
                                  + iPad_Overlap 
-                                 - (decoCrystal.ContentSize.Width * decoRock.ScaleX)
+                                 - (decoCrystal.ContentSize.Width * decoCrystal.ScaleX)
                                  * (1.0f - decoCrystal.AnchorPoint.X) - 25f;
             decoCrystal.PositionY = Scene.Points[AGameScene.Point.BOTTOM_LEFT].Y
                                  + (decoCrystal.AnchorPoint.Y * decoCrystal.ContentSize.Height * decoCrystal.ScaleY)

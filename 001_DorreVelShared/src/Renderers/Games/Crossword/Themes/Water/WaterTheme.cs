@@ -1608,7 +1608,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water
             var crystal = new ASprite("crossword/water/decoration/crystal", false);
             crystal.SetEnabled(false);
             crystal.SetWidth(125);
-            crystal.PositionX = (float)ScreenConfig.Width + extraWidth - crystal.ContentSize.Width*rock.ScaleX*
+            crystal.PositionX = (float)ScreenConfig.Width + extraWidth - crystal.ContentSize.Width*crystal.ScaleX*
                                 (1 - crystal.AnchorPoint.X) - 25;
             crystal.PositionY = Scene.Points[AGameScene.Point.BOTTOM_LEFT].Y
                                 + crystal.AnchorPoint.Y*crystal.ContentSize.Height*crystal.ScaleY + 50;

@@ -39,8 +39,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water.Sprites
 		/////Constructors where the information is assigned.
 		//Constructor used just for an animated decoration.
 		public Scoreboard(ASprite Decoration){
-			// This constructor sets only Decoration, so the other sprites are null when
-			// animateDecoration reads them.
+			// This constructor sets only Decoration, so animateDecoration skips the panel parts.
 			this.Decoration = Decoration;
 			//Animate the Decoration
 			animateDecoration();
@@ -80,6 +79,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water.Sprites
 			// padding.
 			ScoreLabel = new CCLabel(" " + score + " ", "Arial", 20f,
 			                                    CCLabelFormat.SystemFont);
+			Score = score;
 			ScoreImg = null;
 			ScoreImgAlt = null;
 
@@ -135,9 +135,11 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water.Sprites
 				AddChild(AnimatedElement);
 				// Raises the panel parts above the waving copy, which is added with the default z
 				// order.
-				BackgroundImg.ZOrder = 1;
-				Title.ZOrder = 1;
-				ScoreboardBackground.ZOrder = 1;
+				if (BackgroundImg != null){
+					BackgroundImg.ZOrder = 1;
+					Title.ZOrder = 1;
+					ScoreboardBackground.ZOrder = 1;
+				}
 				Decoration.Visible = false;
 				if (ScoreImg != null && ScoreImgAlt != null){
 					ScoreImg.ZOrder = 1;
@@ -171,9 +173,6 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water.Sprites
 			// AlignElements sets, and before SimulateLowerLeftAnchor, which shifts by that size.
 			SetContentSize();
 			SimulateLowerLeftAnchor();
-			// Score starts at 0 even when the label was built with another score, so
-			// IncrementScore counts from 0.
-			Score = 0;
 		}
 
 		/// <summary>
