@@ -27,9 +27,7 @@ namespace SOLRANEX.Games
 		 * Begin the game play.
 		 */
 		public void start(){
-			// new DateTime() is DateTime.MinValue, not the current time, so start and end times
-			// both stay at that value.
-			start_time = new DateTime ();
+			start_time = DateTime.Now;
 			Monitor.Monitor<Object>.getInstance().dispatch (this, "onGameStart", new Object[]{this});
 		}
 
@@ -52,7 +50,7 @@ namespace SOLRANEX.Games
 		 * It notifies all the subscribers and adds the COMPLETE state.
 		 */
 		public void end(){
-			end_time = new DateTime ();
+			end_time = DateTime.Now;
 			// Add is a no-op if COMPLETE is already present, but onGameEnd is still dispatched on
 			// every call.
 			Add("COMPLETE");
@@ -109,8 +107,8 @@ namespace SOLRANEX.Games
 		 * @return		the time duration in seconds
 		 */
 		public double duration(){
-			// Computed as start minus end; with both times at MinValue the result is 0.
-			return (start_time - end_time).TotalSeconds;
+			// From start to end; 0 until both are recorded.
+			return (end_time - start_time).TotalSeconds;
 		}
 
 		/**

@@ -21,6 +21,9 @@ namespace DorreVel.Tests.Games
         {
             var deck = new Deck();
             var dealt = new List<Card>();
+            for (int i = 0; i < 10; i++) dealt.Add(deck.Deal());
+            // A shuffle after some deals mixes only the cards left.
+            deck.Shuffle();
             for (Card c; (c = deck.Deal()) != null;) dealt.Add(c);
             Assert.Equal(52, dealt.Select(c => c.ToString()).Distinct().Count());
             Assert.NotEqual(Enumerable.Range(0, 52), dealt.Select(c => (int)c.Suit * 13 + (int)c.Value));
@@ -31,6 +34,7 @@ namespace DorreVel.Tests.Games
         {
             var deck = new Deck(2);
             Assert.Equal(2, deck.Count(C("AS")));
+            Assert.Equal(52, new HashSet<Card>(deck.Cards).Count);
             Assert.Equal(104, deck.ToString().Split(' ', StringSplitOptions.RemoveEmptyEntries).Length);
         }
 

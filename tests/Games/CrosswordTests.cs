@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using SOLRANEX.Games.Crossword;
 using Xunit;
@@ -45,6 +47,7 @@ namespace DorreVel.Tests.Games
         [Fact]
         public void Words_complete_and_the_game_ends_when_every_word_is_found()
         {
+            game.start();
             Assert.Equal(new[] { "AC", "AB" }, grid.Words.Select(w => w.ToString()));
             foreach (var l in call.Take(3)) l.Reveal();
             At("A").Reveal();
@@ -56,6 +59,7 @@ namespace DorreVel.Tests.Games
             Assert.True(grid.IsState("REVEALED"));
             Assert.True(game.Contains("COMPLETE"));
             Assert.False(call[0][3].IsRevealed());
+            Assert.True(game.start_time > DateTime.MinValue && game.end_time >= game.start_time && game.duration() >= 0);
         }
 
         [Fact]
@@ -113,6 +117,18 @@ namespace DorreVel.Tests.Games
             g6.Auto();
             Assert.True(c[0][2].IsRevealed());
             Assert.True(g6.Contains("COMPLETE"));
+        }
+
+        [Fact]
+        public void Game_of_several_grids_ends_when_nothing_is_left_to_find()
+        {
+            // The second grid's word holds Q, which is not in the call, so it never completes.
+            var c = new Call(1, 2) { Raw = "AB" };
+            Grid g1 = new Grid(1, 2, "AB"), g2 = new Grid(1, 2, "AQ");
+            var several = new CrosswordGame(c, new List<Grid> { g1, g2 });
+            several.Auto();
+            Assert.True(g2.IsState("REVEALED"));
+            Assert.True(several.Contains("COMPLETE"));
         }
 
         [Fact]

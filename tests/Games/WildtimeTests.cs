@@ -20,7 +20,12 @@ namespace DorreVel.Tests.Games
         {
             var game = new WildtimeGame();
             game.ResetFunGame("MNOPQRSTUMNOPQRS");
-            Assert.Equal(16, Play(game));
+            // A card already face up is refused and keeps its symbol; no reveal is used up.
+            var first = game.Next();
+            Assert.True(game.Cards.Reveal(first));
+            Assert.False(game.Cards.Reveal(first));
+            Assert.Equal('M', first.Symbol);
+            Assert.Equal(15, Play(game));
             Assert.True(game.Contains("COMPLETE"));
             Assert.Equal(0, game.Cards.NumCardsToReveal);
             Assert.False(game.Cards.Reveal(game.Cards.First(c => !c.IsRevealed())));

@@ -122,6 +122,14 @@ namespace SOLRANEX.Games.Cards
         {
             return Value == other.Value && Suit == other.Suit && Color == other.Color;
         }
+
+        /// <summary>
+        /// From the same fields as Equals, so equal cards hash alike.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return ((short)Value * SUITS + (short)Suit) * 2 + (short)Color;
+        }
         #endregion
 
         /// <summary>

@@ -43,15 +43,20 @@ namespace SOLRANEX.Games.Cards
             Cards.Add(c);
         }
 
+        /// <summary>
+        /// Shuffles the cards not dealt yet; the dealt ones keep their places.
+        /// </summary>
         public void Shuffle()
         {
-            Utility.Shuffle<Card>(Cards);
+            List<Card> undealt = Cards.GetRange(_Current, Cards.Count - _Current);
+            Utility.Shuffle<Card>(undealt);
+            Cards.RemoveRange(_Current, undealt.Count);
+            Cards.AddRange(undealt);
             Monitor<Object>.getInstance().dispatch(this, "onShuffle");
         }
 
         /// <summary>
-        /// Deals in list order from _Current and returns null once the deck is used up. Shuffle
-        /// does not reset _Current.
+        /// Deals in list order from _Current and returns null once the deck is used up.
         /// </summary>
         public Card Deal()
         {

@@ -28,8 +28,8 @@ namespace SOLRANEX.Games.Crossword
             Grids.Add(grid);
             grid.Subscribe(this);
             Bonus = new List<Word>();
-            // Only this constructor and the ones chained to it register with the shared monitor;
-            // the list constructor does not.
+            // Registered with the shared monitor, as the list constructor is, so the game hears
+            // its letters.
             Monitor<Object>.getInstance().Subscribe(this);
         }
 
@@ -52,6 +52,7 @@ namespace SOLRANEX.Games.Crossword
                 grid.Subscribe(this);
             }
             Bonus = new List<Word>();
+            Monitor<Object>.getInstance().Subscribe(this);
         }
 
         public CrosswordGame(Call call, Grid grid, List<Word> bonus)
@@ -150,13 +151,13 @@ namespace SOLRANEX.Games.Crossword
                 }
             }
 
-            // Once Next finds nothing left, every grid of this game is marked REVEALED (the last
-            // letter may be a call letter that no grid holds).
+            // Once Next finds nothing left, every grid of this game not yet REVEALED is marked so,
+            // whichever grid or the call held the last letter.
             if (Next() == null)
             {
                 foreach (Grid grid in Grids)
                 {
-                    if (grid.Contains(l) || Call.Contains(l))
+                    if (!grid.IsState("REVEALED"))
                     {
                         grid.Add("REVEALED");
                     }
@@ -305,7 +306,7 @@ namespace SOLRANEX.Games.Crossword
             data += "\n\n";
             if (hasBonus())
             {
-                data += "Bonus: " + Bonus.ToString() + "\n\n";
+                data += "Bonus: " + string.Join(" ", Bonus) + "\n\n";
             }
             return data;
         }

@@ -106,7 +106,7 @@ namespace SOLRANEX.Games.Crossword
                             Words.Add(word);
                             foreach (Letter l in word.Letters)
                             {
-                                // Parent is set only for down words closed by a blank.
+                                // Parent is set for down words.
                                 l.Parent = word;
                             }
                             word.Subscribe(this);
@@ -122,6 +122,10 @@ namespace SOLRANEX.Games.Crossword
                 if (word.Letters.Count() >= 2)
                 {
                     Words.Add(word);
+                    foreach (Letter l in word.Letters)
+                    {
+                        l.Parent = word;
+                    }
                     word.Subscribe(this);
                 }
             }

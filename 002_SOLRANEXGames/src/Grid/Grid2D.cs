@@ -26,7 +26,7 @@ namespace SOLRANEX.Games.Grid
 	        }
 	    }
 
-	    public List<List<T>> Data { get; private set; }
+	    public List<List<T>> Data { get; protected set; }
 	    public GridPattern pattern { get; set; }
 
 		/**

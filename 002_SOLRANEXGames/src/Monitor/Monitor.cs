@@ -50,10 +50,10 @@ namespace SOLRANEX.Games.Monitor
 				if (!observers.ContainsKey(observer)){
 					List<T> observables = new List<T>();
 					// A default(T) entry marks a generic subscription, which receives every
-					// dispatch; repeated calls add duplicate markers.
+					// dispatch; a repeated call adds no second marker.
 					observables.Add(op);
 					observers.Add(observer, observables);
-				}else{
+				}else if (!observers[observer].Contains(op)){
 					observers[observer].Add(op);
 				}
 
@@ -242,7 +242,8 @@ namespace SOLRANEX.Games.Monitor
 		public Boolean dispatch(String function, params Object[] parameters){
 			Boolean status =true;
 			Dictionary<T,List<T>> temp;
-			// This overload ignores supress.
+			// Suppressed notifications skip generic dispatches too.
+			if (supress) return status;
 			lock (observers){
 				temp = new Dictionary<T, List<T>> (observers);
 			}
@@ -257,8 +258,7 @@ namespace SOLRANEX.Games.Monitor
 				}
 				foreach (var observs01 in observs)
 				{
-					// Only generic subscribers get this dispatch, and a duplicated generic marker
-					// makes the callback run once for each copy.
+					// Only generic subscribers get this dispatch.
 					if (EqualityComparer<T>.Default.Equals(observs01, default(T))){
 						status &= _run(observer, function, parameters);
 					}

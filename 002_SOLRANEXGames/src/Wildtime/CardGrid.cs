@@ -48,7 +48,8 @@ namespace SOLRANEX.Games.Wildtime
 
 			// The counter drops even when the queue is empty and no symbol is revealed, so a
 			// failed attempt still uses up a reveal.
-			if (NumCardsToReveal > 0) {
+			// A card already face up is refused before a reveal or a symbol is used.
+			if (NumCardsToReveal > 0 && !card.IsRevealed()) {
 				NumCardsToReveal --;
 
 				// Calling Wildtime game to provide the next symbol

@@ -34,6 +34,8 @@ namespace SOLRANEX.Games.Cards.Poker.Holdem
             {
                 PokerHand hand = new PokerHand(cards.ToList<Card>());
                 hand.Evaluate();
+                // The throwaway hand stops listening to its cards.
+                Monitor.Monitor<Object>.getInstance().UnSubscribe(hand);
                 hands.Add(hand);
             }
 
