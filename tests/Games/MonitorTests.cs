@@ -17,6 +17,8 @@ namespace DorreVel.Tests.Games
         public void onMusicToggled(bool on) { Got.Add($"music {on}"); }
         public void onStopMusic() { Got.Add("stop"); }
         public bool onBeforeClose(Sender s) { return false; }
+        public Monitor<object> Monitor;
+        public void onJoin() { Got.Add("join"); Monitor.Subscribe(this, new Sender()); }
     }
 
     [Collection("Monitor")]
@@ -50,6 +52,15 @@ namespace DorreVel.Tests.Games
             monitor.dispatch("onStopMusic");
             Assert.False(monitor.dispatch(new Sender(), "onBeforeClose"));
             Assert.Equal(new[] { "Button down 7", "Button up 8", "crossword/hint", "music True", "stop" }, listener.Got);
+        }
+
+        [Fact]
+        public void A_generic_handler_may_subscribe_its_observer_during_the_dispatch()
+        {
+            listener.Monitor = monitor;
+            monitor.Subscribe(listener);
+            Assert.True(monitor.dispatch("onJoin"));
+            Assert.Equal(new[] { "join" }, listener.Got);
         }
 
         [Fact]

@@ -253,7 +253,7 @@ namespace SOLRANEX.Games.Monitor
 				T observer = keyValue.Key;
 				List<T> observs;
 				lock (observers){
-					// A snapshot, as above: finalizers unsubscribe from other threads.
+					// A snapshot, as above: callbacks, and finalizers on other threads, may change the list.
 					observs = new List<T>(keyValue.Value);
 				}
 				foreach (var observs01 in observs)
