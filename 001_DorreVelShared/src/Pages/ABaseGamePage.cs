@@ -65,7 +65,7 @@ namespace DorreVel.Shared.Pages
 			SOLRANEX.Core.Validation.SOLRANEXContract.Requires<Exception>(dimensionSize > 0, "dimensionSize should be > 0, is actually " + dimensionSize);
 
 			NavigationPage.SetHasNavigationBar(this, false);
-			BackgroundColor = new Color(64, 164, 223);
+			BackgroundColor = Color.FromRgb(64, 164, 223);
 			BackgroundImage = "Underwater_Background.png";
 			// The view model must be set before the bindings below, since they resolve against
 			// this binding context.

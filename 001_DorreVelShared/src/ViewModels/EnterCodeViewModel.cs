@@ -478,9 +478,9 @@ namespace DorreVel.Shared.ViewModels
                         if (linkText.Contains("account locked")) {
                             title = "Locked Account";
                             // Disable all the things
-                            EntryCommand.ChangeCanExecute();
                             GameEnabled = false;
                             EntryEnabled = false;
+                            EntryCommand.ChangeCanExecute();
                             SubmitEnabled = false;
                             EntryCode = "";
                             GameNumber = "";

@@ -73,13 +73,12 @@ namespace DorreVel.Shared.ViewModels
                         break;
                     case "download":
                         string downloadUrl = _Info.ToString();
-                        // DownloadImage is async void, so IsLoading is cleared right away, before
-                        // the prompt or save finishes.
+                        // IsLoading is cleared once the prompt and the save finish.
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             // show download incatior
                             IsLoading = true;
-                            DownloadImage(downloadUrl);
+                            await DownloadImage(downloadUrl);
                             // hide
                             IsLoading = false;
 
@@ -189,7 +188,7 @@ namespace DorreVel.Shared.ViewModels
             IsLoading = true;
         }
 
-        public async void DownloadImage(string URL)
+        public async Task DownloadImage(string URL)
         {
             
             // "No" is the accept button, so a false result means "Yes" was chosen and the save
@@ -209,7 +208,7 @@ namespace DorreVel.Shared.ViewModels
                     string localPathDir = System.IO.Path.Combine(localPath, localFilename);
                     string base64 = URL.Replace("data:image/png;base64,", string.Empty);
 
-                    // base64 images are sometimes cut off at the end; pad them to a multiple of four
+                    // base64 images are sometimes cut off at the end; pad them with '=' to a multiple of four
 
                     if (base64.Length % 4 != 0)
                     {
@@ -217,7 +216,7 @@ namespace DorreVel.Shared.ViewModels
                         // giving 12.
                         for(int i=0; i<base64.Length% 4; i++)
                         {
-                            base64 += "a";
+                            base64 += "=";
                         }
                     }
                     // Invalid base64 throws here and goes to the generic download error.

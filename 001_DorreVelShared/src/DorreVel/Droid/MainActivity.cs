@@ -73,6 +73,8 @@ namespace DorreVel.Droid
             LoadApplication(new Shared.App());
 
             Log.Debug(TAG, "MainActivity is loaded.");
+            // A recreated activity replaces the subscription rather than adding one.
+            MessagingCenter.Unsubscribe<string>("App", "Minimize");
             MessagingCenter.Subscribe<string>("App", "Minimize", (sender) => {
 
                 // Minimize ends the whole process instead of sending the app to the background.

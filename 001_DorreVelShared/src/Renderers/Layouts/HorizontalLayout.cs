@@ -81,7 +81,8 @@ namespace DorreVel.Shared.Renderers.Layouts
                 if (this.Cells[i].Equals(node))
                 {
                     this.Cells[i].PositionX = this.Cells[i].PositionY = 0;
-                    this.Cells[i].PositionX = this.Cells[i].ContentSize.Width * this.Cells[i].ScaleX * i * 1;
+                    // Past the widths of the cells before it, as Resize lines them up.
+                    this.Cells[i].PositionX = this.Cells.Take(i).Sum(c => c.ContentSize.Width * c.ScaleX);
                     
                     this.Cells[i].PositionX += this.Cells[i].ContentSize.Width * this.Cells[i].ScaleX * this.Cells[i].AnchorPoint.X;
                     this.Cells[i].PositionY += this.Cells[i].ContentSize.Height * this.Cells[i].ScaleY * this.Cells[i].AnchorPoint.Y;

@@ -77,7 +77,8 @@ namespace DorreVel.Shared.Renderers.Layouts
                 {
                     this.Cells[i].PositionX = this.Cells[i].PositionY = 0;
            
-                    this.Cells[i].PositionY = this.Cells[i].ContentSize.Height * this.Cells[i].ScaleY * i * 1;
+                    // Above the heights of the cells below it, as Resize stacks them.
+                    this.Cells[i].PositionY = this.Cells.Take(i).Sum(c => c.ContentSize.Height * c.ScaleY);
 
                     this.Cells[i].PositionX += this.Cells[i].ContentSize.Width * this.Cells[i].ScaleX * this.Cells[i].AnchorPoint.X;
                     this.Cells[i].PositionY += this.Cells[i].ContentSize.Height * this.Cells[i].ScaleY * this.Cells[i].AnchorPoint.Y;

@@ -32,6 +32,8 @@ namespace SOLRANEX.App.Droid.Renderers
 				Control.Settings.SetSupportZoom(true);
 				Control.Settings.AllowFileAccess = true;
 
+				// One subscription at a time, however often this runs.
+				MessagingCenter.Unsubscribe<object, bool>(this, "zoom");
 				MessagingCenter.Subscribe<object, bool>(this, "zoom", (sender1, arg) =>
 				{
 					Control.Settings.SetSupportZoom(arg);

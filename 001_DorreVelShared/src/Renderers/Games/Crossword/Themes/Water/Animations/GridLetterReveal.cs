@@ -54,7 +54,7 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water.Animations
 		public override void Finish ()
 		{
 			// This brings back the top layer that the pop animation may have left see-through.
-			_GridLetter.Top.Opacity = 250; 
+			_GridLetter.Top.Opacity = 255; 
 
 			if (_GridLetter is GridLetterSprite) {
 				if (_GridLetter.Letter.IsState ("BONUS")) 

@@ -19,8 +19,8 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water.Sprites
         public int Count
         {
             get { return _Count; }
-            // Setting Count pads to two digits (e.g. 7 becomes "07"), but Decrement and
-            // UpdateLabel do not pad.
+            // Setting Count and Decrement pad to two digits (e.g. 7 becomes "07"), but
+            // UpdateLabel does not pad.
             set
             {
                 _Count = value;
@@ -50,12 +50,12 @@ namespace DorreVel.Shared.Renderers.Games.Crossword.Themes.Water.Sprites
         /// </summary>
         public void Decrement()
         {
-            if (_Count > 0)
+            lock (safetyLock)
             {
-                lock (safetyLock)
+                if (_Count > 0)
                 {
                     _Count--;
-                    _Label.Text = _Count.ToString();
+                    _Label.Text = _Count.ToString("D2");
                 }
             }
         }
