@@ -151,16 +151,13 @@ namespace SOLRANEX.Games.Crossword
                 }
             }
 
-            // Once Next finds nothing left, every grid of this game not yet REVEALED is marked so,
-            // whichever grid or the call held the last letter.
+            // Once Next finds nothing left, every grid of this game is marked REVEALED (Add skips
+            // one that already is), whichever grid or the call held the last letter.
             if (Next() == null)
             {
                 foreach (Grid grid in Grids)
                 {
-                    if (!grid.IsState("REVEALED"))
-                    {
-                        grid.Add("REVEALED");
-                    }
+                    grid.Add("REVEALED");
                 }
             }
         }

@@ -197,12 +197,7 @@ namespace DorreVel.Shared.Renderers.Sprites
                 return;
             }
             // As a drag off the button: the released action brings back the default scale.
-            if (_releasedAction != null)
-            {
-                StopButtonActions();
-                _releasedActionState = RunAction(_releasedAction);
-                RunIdleAction();
-            }
+            HandleTouchDraggedOff();
 
             if(TouchCancelledEvent != null){
                 TouchCancelledEvent(this);
